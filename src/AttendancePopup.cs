@@ -1,0 +1,16 @@
+/*
+ * Each time it is shown, stores today as a day count (year times 365 plus day of year) and adds
+ * one diamond.
+ */
+using UnityEngine;
+using System;
+
+public class AttendancePopup : UIScreen {
+
+	void OnEnable() {
+		DateTime now		= DateTime.Today;
+		int nowToDays	= now.Year * 365 + now.DayOfYear;
+		PlayerInfo.Instance.attendanceDay = nowToDays;
+		PlayerInfo.Instance.Diamond += 1;
+	}
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+using System.Collections;
+using System.IO;
+
+public class JSONLoader : MonoBehaviour 
+{
+	public	string	strJSONUrl;
+
+
+	void Start()
+	{
+		Push_Start();
+	}
+
+    private void Push_Start()
+    {
+        StartCoroutine(JSON_Download());
+    }
+    
+    private IEnumerator JSON_Download()
+    {
+        WWW www = new WWW("http://cdn.example/Firebase_Topic_Push/firebase_topic_push.json"); 
+        yield return www;
+
+        if( www.size == 0)
+        {
+            StopCoroutine("JSON_Download");    
+        }
+        else
+        {
+            byte[] bytes = www.bytes;
+            File.WriteAllBytes(Application.temporaryCachePath + "/topic_push.json", bytes);
+        }
+    }
+
+}

@@ -1,0 +1,72 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections;
+
+public class ResultHundredPinManager : MonoBehaviour
+{
+[SerializeField]
+private Text _numX00;
+[SerializeField]
+private Text _num0X0;
+[SerializeField]
+private Text _num00X;
+[SerializeField]
+private Text _goldCount;
+[SerializeField]
+private GameObject _btnShare;
+private float TOTAL_TIME = 1.5f;
+
+void OnEnable()
+{
+    string path = string.Format("{0}{1}", Application.persistentDataPath, "/temp_stage.dat");
+    if(File.Exists(path))
+    {
+        File.Delete(path);
+    }               
+
+    PlayerInfo.Instance.clearBonusLevel = PlayerInfo.Instance.level;                
+
+    _numX00.text = "0";
+    _num0X0.text = "0";
+    _num00X.text = "0";
+    _goldCount.text = "0";
+
+    int pinCount = Game.Instance.getBonusTotalPin();
+
+    PlayerInfo.Instance.Gold = PlayerInfo.Instance.Gold + pinCount * 2;
+    StartCoroutine(countOn(pinCount));                  
+}               
+
+IEnumerator countOn(int targetNum)
+{
+    yield return new WaitForSeconds(1f);
+
+    int num = 0;
+    float time = 0f;
+    float percent = 0f;
+
+    while (true)
+    {
+        time += Time.deltaTime;
+        percent = time / TOTAL_TIME;
+        if (percent > 1)
+        {
+            percent = 1;
+        }
+
+        num = (int)Mathf.Lerp(0, targetNum, percent);
+
+        _numX00.text = string.Format("{0:0}", num / 100);
+        _num0X0.text = string.Format("{0:0}", (num % 100) / 10);
+        _num00X.text = string.Format("{0:0}", num % 10);
+        _goldCount.text = string.Format("{0:0}", num*2);
+
+        if (time >= TOTAL_TIME)
+        {
+            break;
+        }
+        yield return null;
+    }   
+} // coroutine end...
+}
