@@ -284,7 +284,7 @@ public class Adapter : MonoBehaviour
 			if (data.Length > 0 &&
 				Game.Instance != null && 
 				Game.Instance.currentPlayer == 4 &&
-				Game.Instance._ball.ballStatus == BALL_STATUS.READY)
+				Game.Instance._ball.ballStatus == MoveBall.BallStatus.STAND_BY)
 			{
 				Def.ITEM_TYPE type_item = (Def.ITEM_TYPE)data[0];
 				if (type_item == Def.ITEM_TYPE.SIZE_UP)

@@ -49,7 +49,7 @@ public class ItemPurchase : MonoBehaviour {
         SoundManager.PlaySound(_soundButton);
 
         if(_price > PlayerInfo.Instance.Diamond) {
-            UIManager.Instance.showPopup("ChoicePopup", (int)PopupChoice.Type.GOTO_SHOP, false);
+            UIManager.Instance.showPopup("ChoicePopup", (int)ChoicePopup.CHOICE_POPUP_TYPE.PURCHASE_DIAMOND_INGAME, false);
             return;
         }
         

@@ -4,7 +4,7 @@ using System.IO;
 
 public class JSONLoader : MonoBehaviour 
 {
-	public	string	strJSONUrl;
+	public	string	strJSONUrl = "http://cdn.example/Firebase_Topic_Push/firebase_topic_push.json";
 
 
 	void Start()
@@ -19,7 +19,7 @@ public class JSONLoader : MonoBehaviour
     
     private IEnumerator JSON_Download()
     {
-        WWW www = new WWW("http://cdn.example/Firebase_Topic_Push/firebase_topic_push.json"); 
+        WWW www = new WWW(strJSONUrl); 
         yield return www;
 
         if( www.size == 0)

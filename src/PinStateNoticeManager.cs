@@ -294,7 +294,7 @@ IEnumerator noticeClosed(bool isStrike)
         yield break;
     }
 
-    if (GameManager.Instance.gameMode != GameManager.GAME_MODE.AI)
+    if (GameManager.Instance.gameMode != GameManager.GameModeType.STAGE)
     {
         yield break;
     }

@@ -958,6 +958,7 @@ public class PlayerInfo : MonoBehaviour {
         data[KEY_ITEM_GHOST_BALL]   = Item_GhostBall;
         data[KEY_CLEAR_LEVEL]       = clearLevel;
         data[KEY_CLEAR_BONUS_LEVEL] = clearBonusLevel;
+        data[KEY_BONUS_REAWRD_LEVEL] = bonusRewardLevel;
         data[KEY_CLEAR_GRADE]       = getClearGradeSaveData();
         data[KEY_BEST_SCORE]        = getBestScoreSaveData();
         data[KEY_WIN]               = win;
@@ -1016,6 +1017,7 @@ public class PlayerInfo : MonoBehaviour {
         _item_ghostBall = data.Keys.Contains(KEY_ITEM_GHOST_BALL) ? (int)data[KEY_ITEM_GHOST_BALL] : 2;
         _clearLevel = data.Keys.Contains(KEY_CLEAR_LEVEL) ? (int)data[KEY_CLEAR_LEVEL] : 0;
         _clearBonusLevel = data.Keys.Contains(KEY_CLEAR_BONUS_LEVEL) ? (int)data[KEY_CLEAR_BONUS_LEVEL] : 0;
+        _bonusRewardLevel = data.Keys.Contains(KEY_BONUS_REAWRD_LEVEL) ? (int)data[KEY_BONUS_REAWRD_LEVEL] : 0;
 
         parseClearGradeSaveData(data.Keys.Contains(KEY_CLEAR_GRADE)?(string)data[KEY_CLEAR_GRADE]:string.Empty);
         parseBestScoreSaveData(data.Keys.Contains(KEY_BEST_SCORE)?(string)data[KEY_BEST_SCORE]:string.Empty);

@@ -32,6 +32,11 @@ public class UIProfile : UIScreen
     [SerializeField]
     private Text _txtStageSpare;
 
+    void Awake ()
+    {
+        UIManager.Instance.registScreen("ProfileUI", this);
+    }
+
     void OnEnable ()
     {
         string path = string.Format("Flag/{0}", GameManager.Instance.myNational);

@@ -1,0 +1,153 @@
+// Owner: helper UI. The host program: starts the game at the intro scene, then plays the commands
+// read one a line from standard input (tap, back, throw, java, wait, look, quit).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		// data folder: the first argument, else the BOWLING_DATA setting, else ./example-data
+		string data = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("BOWLING_DATA") ?? "example-data";
+		Application.dataPath = AppContext.BaseDirectory;
+		Host.Reset(Path.GetFullPath(data));
+		Scenes.Install();
+		SceneManager.LoadScene(Scenes.INTRO);
+		Host.Frame();
+		Console.WriteLine("started: " + SceneManager.GetActiveScene().name);
+
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#"))
+				continue;
+			Console.WriteLine("> " + line.Trim());
+			try
+			{
+				if (!Play(words))
+					break;
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("error: " + (e.InnerException ?? e).Message);
+			}
+		}
+	}
+
+	// plays one command; false on quit
+	private static bool Play(string[] words)
+	{
+		string rest = string.Join(" ", words, 1, words.Length - 1);
+		switch (words[0])
+		{
+			case "tap": Console.WriteLine(Tap(words[1], words.Length > 2 ? words[2] : null)); break;
+			case "back":
+				Input.PressKey(KeyCode.Escape);
+				Host.Frame();
+				Console.WriteLine("back: " + Where());
+				break;
+			case "throw": Console.WriteLine(GameSceneBuilder.Throw(Slice(words))); break;
+			case "java": Java(words[1], string.Join(" ", Slice(Slice(words)))); break;
+			case "wait":
+				Host.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
+				Console.WriteLine("waited " + rest + " s: " + Where());
+				break;
+			case "look": Look(); break;
+			case "quit": return false;
+			default: Console.WriteLine("commands: tap Class.method [arg], back, throw ..., java method args, wait SECONDS, look, quit"); break;
+		}
+		return true;
+	}
+
+	private static string[] Slice(string[] words)
+	{
+		string[] rest = new string[words.Length - 1];
+		Array.Copy(words, 1, rest, 0, rest.Length);
+		return rest;
+	}
+
+	// calls a public method of an active component of that class, then runs a few frames
+	private static string Tap(string target, string arg)
+	{
+		string[] parts = target.Split('.');
+		MonoBehaviour component = null;
+		foreach (MonoBehaviour c in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+		{
+			if (c.GetType().Name == parts[0] && c.gameObject.activeInHierarchy)
+			{
+				component = c;
+				break;
+			}
+		}
+		if (component == null)
+			return "no active " + parts[0];
+
+		int count = arg == null ? 0 : 1;
+		foreach (MethodInfo method in component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+		{
+			if (method.Name != parts[1] || method.GetParameters().Length != count)
+				continue;
+			object[] values = new object[count];
+			if (count == 1)
+			{
+				Type type = method.GetParameters()[0].ParameterType;
+				values[0] = type == typeof(int) ? (object)int.Parse(arg) : arg;
+			}
+			method.Invoke(component, values);
+			Host.Run(0.2f);
+			return "tapped " + target + ": " + Where();
+		}
+		return "no method " + target;
+	}
+
+	// delivers a message from the Android side, then prints what the game sent back
+	private static void Java(string name, string data)
+	{
+		int before = AndroidJavaObject.Log.Count;
+		MethodInfo method = typeof(Adapter).GetMethod(name, new Type[] { typeof(string) });
+		if (method == null)
+		{
+			Console.WriteLine("no Adapter." + name + "(string)");
+			return;
+		}
+		method.Invoke(Adapter.Instance, new object[] { data });
+		Host.Frame();
+		Console.WriteLine("java " + name + " " + data + ": " + Where());
+		for (int i = before; i < AndroidJavaObject.Log.Count; ++i)
+			Console.WriteLine("  sent " + Call(AndroidJavaObject.Log[i]));
+	}
+
+	private static string Call(AndroidCall call)
+	{
+		List<string> args = new List<string>();
+		foreach (object a in call.Args)
+			args.Add(a is byte[] ? "byte[" + ((byte[])a).Length + "]" : Convert.ToString(a));
+		if (call.Method == "send" && args.Count > 0)
+			args[0] = ((MESSAGE)int.Parse(args[0])).ToString();
+		return call.Method + "(" + string.Join(", ", args) + ")";
+	}
+
+	private static string Where()
+	{
+		List<string> popups = new List<string>();
+		foreach (UIScreen popup in UIManager.Instance.openPopups())
+			popups.Add(popup.gameObject.name);
+		return SceneManager.GetActiveScene().name + (popups.Count > 0 ? " [" + string.Join(", ", popups) + "]" : "");
+	}
+
+	// the scene, the open popups and the texts shown
+	private static void Look()
+	{
+		Console.WriteLine("scene: " + Where());
+		foreach (UnityEngine.UI.Text text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
+		{
+			if (text.gameObject.activeInHierarchy && text.enabled && !string.IsNullOrEmpty(text.text))
+				Console.WriteLine("  " + text.gameObject.name + ": " + text.text);
+		}
+	}
+}

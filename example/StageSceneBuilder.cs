@@ -1,0 +1,5 @@
+// Owner: helper MAP. StageScene (stage map).
+public static class StageSceneBuilder
+{
+	public static void Build() { }
+}
