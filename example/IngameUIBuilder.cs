@@ -11,12 +11,10 @@ public static class IngameUIBuilder
 	public static UIIngame Build(Transform parent)
 	{
 		UIIngame ui = Make.Child<UIIngame>("IngameUI", parent);
-		// Prefabs the UI instantiates (frame boxes, perfect icons): kept under an inactive holder.
-		Transform prefabs = Make.Go("Prefabs", ui.transform, false).transform;
 		Transform hud = Host.Get<GameObject>(ui, "_base").transform;
 
-		Host.Set(ui, "_scoreBoard1", scoreBoard("ScoreBoard1", hud, prefabs, false));
-		Host.Set(ui, "_scoreBoard2", scoreBoard("ScoreBoard2", hud, prefabs, true));
+		Host.Set(ui, "_scoreBoard1", scoreBoard("ScoreBoard1", hud, false));
+		Host.Set(ui, "_scoreBoard2", scoreBoard("ScoreBoard2", hud, true));
 
 		// Pin visualizer: one image per pin, bit 0 = pin 1.
 		Transform pinVisualizer = Make.Go("PinVisualizer", hud).transform;
@@ -29,7 +27,7 @@ public static class IngameUIBuilder
 		perfectGage.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 40);
 		GameObject perfectIcon = Host.Get<GameObject>(perfectGage, "_perfectIcon");
 		Make.Add<Image>(perfectIcon);
-		perfectIcon.transform.SetParent(prefabs);
+		prefab(perfectIcon);
 		Host.Get<Image>(perfectGage, "_imgTargetIcon").enabled = false;
 		Host.Set(ui, "_perfectGage", perfectGage);
 
@@ -63,7 +61,7 @@ public static class IngameUIBuilder
 		return ui;
 	}
 
-	private static ScoreBoardManager scoreBoard(string boardName, Transform hud, Transform prefabs, bool reverse)
+	private static ScoreBoardManager scoreBoard(string boardName, Transform hud, bool reverse)
 	{
 		ScoreBoardManager board = Make.Child<ScoreBoardManager>(boardName, hud);
 		board.GetComponent<RectTransform>().sizeDelta = new Vector2(480, 60);
@@ -73,7 +71,7 @@ public static class IngameUIBuilder
 			GameObject box = Host.Get<GameObject>(board, field);
 			box.name = "FrameBox";
 			Make.Add<FrameScoreBox>(box);
-			box.transform.SetParent(prefabs);
+			prefab(box);
 		}
 		Host.Get<RectTransform>(board, "_content").SetParent(Host.Get<RectTransform>(board, "_viewPort"));
 		return board;
@@ -81,7 +79,7 @@ public static class IngameUIBuilder
 
 	private static ItemBoxManager itemBoxes(Transform root, Transform hud)
 	{
-		ItemBoxManager manager = Make.Child<ItemBoxManager>("ItemBoxes", hud);
+		ItemBoxManager manager = Make.Child<ItemBoxManager>("ItemBoxes", hud, false);
 		ItemDescription description = Make.Child<ItemDescription>("ItemDescription", root, false);
 		int[] descriptionIds = { String.ITEM_DESC_BALLSIZE, String.ITEM_DESC_GUTTER, String.ITEM_DESC_BONUSPIN, String.ITEM_DESC_TWIN_BALL, String.ITEM_DESC_GHOST_BALL };
 		ItemBox[] boxes = new ItemBox[descriptionIds.Length];
@@ -125,6 +123,13 @@ public static class IngameUIBuilder
 		for (int i = 0; i < strikeCounts.Length; i++) strikeCounts[i] = sprite(i.ToString());
 		Host.Set(notice, "_strikeCountSprite", strikeCounts);
 		return notice;
+	}
+
+	// The prefabs the UI instantiates (frame boxes, perfect icons) are assets, not scene objects.
+	private static void prefab(GameObject go)
+	{
+		go.transform.SetParent(null);
+		Host.Prefab(go);
 	}
 
 	private static void name(object target, string field, string spriteName)

@@ -20,6 +20,24 @@ public static class MenuScenes
 		info.enabled = false;
 		Host.Set(agree, "_imgAgreeUse", use);
 		Host.Set(agree, "_imgAgreeInfo", info);
+
+		// the terms, scrolled three paragraphs at a time in a viewport
+		RectTransform viewPort = (RectTransform)Build.Go("TermsViewport", root.transform).transform;
+		viewPort.sizeDelta = new Vector2(600, 40);
+		SBTextAlign terms = Build.Child<SBTextAlign>("Terms", viewPort);
+		RectTransform[] labels = new RectTransform[3];
+		for (int i = 0; i < labels.Length; ++i)
+		{
+			labels[i] = Build.Child<Text>("TermsText" + (i + 1), terms.transform).rectTransform;
+		}
+		Host.Set(terms, "_viewPort", viewPort);
+		Host.Set(terms, "_txtLabels", labels);
+		Host.Set(terms, "_texts", new string[] {
+			"Terms of use\n1. These terms cover the game and its online services.",
+			"2. Purchases are made through the store and kept with your account.",
+			"3. The game keeps your progress on this device and, when you sign in, in the cloud.",
+			"Privacy\n1. The game collects the device's country and language to show its texts.",
+			"2. Play statistics are sent without your name to improve the game." });
 	}
 
 	public static void MainScene()

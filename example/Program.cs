@@ -15,8 +15,17 @@ public static class Program
 		string data = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("BOWLING_DATA") ?? "example-data";
 		Application.dataPath = AppContext.BaseDirectory;
 		Host.Reset(Path.GetFullPath(data));
+		// the phone's language (e.g. ko): the second argument, else the BOWLING_LANGUAGE setting
+		string language = args.Length > 1 ? args[1] : Environment.GetEnvironmentVariable("BOWLING_LANGUAGE");
+		if (language != null)
+		{
+			AndroidJavaObject.SetAnswer("com.velrovo.plugins.Plugins", "GetLanguageCode", language);
+			AndroidJavaObject.SetAnswer("com.velrovo.util.CrossManager", "cross_getLanguage", language);
+		}
 		Scenes.Install();
 		SceneManager.LoadScene(Scenes.INTRO);
+		// one frame loads the scene, the next starts its objects
+		Host.Frame();
 		Host.Frame();
 		Console.WriteLine("started: " + SceneManager.GetActiveScene().name);
 
@@ -31,6 +40,11 @@ public static class Program
 			{
 				if (!Play(words))
 					break;
+				if (Application.quitRequested)
+				{
+					Console.WriteLine("the game quit");
+					break;
+				}
 			}
 			catch (Exception e)
 			{
@@ -71,38 +85,31 @@ public static class Program
 		return rest;
 	}
 
-	// calls a public method of an active component of that class, then runs a few frames
+	// calls a public method of an active component of that class (or on the object of that name,
+	// e.g. `tap Gold10000.OnClick`), then runs a few frames
 	private static string Tap(string target, string arg)
 	{
 		string[] parts = target.Split('.');
-		MonoBehaviour component = null;
-		foreach (MonoBehaviour c in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
-		{
-			if (c.GetType().Name == parts[0] && c.gameObject.activeInHierarchy)
-			{
-				component = c;
-				break;
-			}
-		}
-		if (component == null)
-			return "no active " + parts[0];
-
 		int count = arg == null ? 0 : 1;
-		foreach (MethodInfo method in component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+		foreach (MonoBehaviour component in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
 		{
-			if (method.Name != parts[1] || method.GetParameters().Length != count)
+			if ((component.GetType().Name != parts[0] && component.gameObject.name != parts[0]) || !component.gameObject.activeInHierarchy)
 				continue;
-			object[] values = new object[count];
-			if (count == 1)
+			foreach (MethodInfo method in component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
 			{
-				Type type = method.GetParameters()[0].ParameterType;
-				values[0] = type == typeof(int) ? (object)int.Parse(arg) : arg;
+				ParameterInfo[] parameters = method.GetParameters();
+				if (method.Name != parts[1] || parameters.Length < count || (parameters.Length > count && !parameters[count].IsOptional))
+					continue;
+				// the argument, then the defaults of optional parameters (tap UIManager.showPopup AlertPopup)
+				object[] values = new object[parameters.Length];
+				for (int i = 0; i < values.Length; ++i)
+					values[i] = i < count ? (parameters[i].ParameterType == typeof(int) ? (object)int.Parse(arg) : arg) : parameters[i].DefaultValue;
+				method.Invoke(component, values);
+				Host.Run(0.2f);
+				return "tapped " + target + ": " + Where();
 			}
-			method.Invoke(component, values);
-			Host.Run(0.2f);
-			return "tapped " + target + ": " + Where();
 		}
-		return "no method " + target;
+		return "nothing active to tap as " + target;
 	}
 
 	// delivers a message from the Android side, then prints what the game sent back
@@ -119,7 +126,7 @@ public static class Program
 		Host.Frame();
 		Console.WriteLine("java " + name + " " + data + ": " + Where());
 		for (int i = before; i < AndroidJavaObject.Log.Count; ++i)
-			Console.WriteLine("  sent " + Call(AndroidJavaObject.Log[i]));
+			Console.WriteLine("  to android: " + Call(AndroidJavaObject.Log[i]));
 	}
 
 	private static string Call(AndroidCall call)
@@ -137,7 +144,8 @@ public static class Program
 		List<string> popups = new List<string>();
 		foreach (UIScreen popup in UIManager.Instance.openPopups())
 			popups.Add(popup.gameObject.name);
-		return SceneManager.GetActiveScene().name + (popups.Count > 0 ? " [" + string.Join(", ", popups) + "]" : "");
+		return SceneManager.GetActiveScene().name + (popups.Count > 0 ? " [" + string.Join(", ", popups) + "]" : "")
+			+ (Time.timeScale == 0f ? " (paused)" : "");
 	}
 
 	// the scene, the open popups and the texts shown

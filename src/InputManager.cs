@@ -1,6 +1,7 @@
 /*
- * Turns the frame's input into events: touchEvent(phase, id, x, y, dx, dy) from the mouse (pointer
- * 0; dx, dy the move since the last event) and keyEvent(keyCode) for each key pressed this frame.
+ * Turns the frame's input into events: touchEvent(phase, id, x, y, dx, dy) from the touches, else
+ * from the mouse (pointer 0; dx, dy the move since the last event), and keyEvent(keyCode) for each
+ * key pressed this frame.
  * It lives with the scene, so the handlers that a scene's objects add go with it.
  */
 using UnityEngine;
@@ -34,19 +35,32 @@ public class InputManager : MonoBehaviour
 
 	void Update()
 	{
-		Vector3 pos = Input.mousePosition;
-		if (Input.GetMouseButtonDown(0))
+		if (Input.touchCount > 0)
 		{
-			_lastPosition = pos;
-			raiseTouch(TouchPhase.Began, pos);
+			foreach (Touch touch in Input.touches)
+			{
+				if (touchEvent != null)
+				{
+					touchEvent(touch.phase, touch.fingerId, touch.position.x, touch.position.y, touch.deltaPosition.x, touch.deltaPosition.y);
+				}
+			}
 		}
-		else if (Input.GetMouseButton(0))
+		else
 		{
-			raiseTouch((pos == _lastPosition) ? TouchPhase.Stationary : TouchPhase.Moved, pos);
-		}
-		if (Input.GetMouseButtonUp(0))
-		{
-			raiseTouch(TouchPhase.Ended, pos);
+			Vector3 pos = Input.mousePosition;
+			if (Input.GetMouseButtonDown(0))
+			{
+				_lastPosition = pos;
+				raiseTouch(TouchPhase.Began, pos);
+			}
+			else if (Input.GetMouseButton(0))
+			{
+				raiseTouch((pos == _lastPosition) ? TouchPhase.Stationary : TouchPhase.Moved, pos);
+			}
+			if (Input.GetMouseButtonUp(0))
+			{
+				raiseTouch(TouchPhase.Ended, pos);
+			}
 		}
 
 		if (keyEvent != null)

@@ -201,6 +201,7 @@ public class MoveBall : MonoBehaviour
 	public void reset( bool resetPosition )
 	{
 		_path.Clear();
+		_touches.Clear();
 		_isGutter = false;
 		_ballPower.reset();
 		GameManager.Instance._sendVector.Clear();

@@ -1004,6 +1004,7 @@ public class PlayerInfo : MonoBehaviour {
         _gold = data.Keys.Contains(KEY_GOLD) ? data[KEY_GOLD].IsLong ? (long)data[KEY_GOLD] : (int)data[KEY_GOLD] : 5000;
         _equipBall = data.Keys.Contains(KEY_EQUIP_BALL) ? (int)data [KEY_EQUIP_BALL] : 0;
         parseOwnedBallSaveData(data.Keys.Contains(KEY_OWNED_BALL)?(string)data[KEY_OWNED_BALL]:string.Empty);
+        _uuid = data.Keys.Contains(KEY_UUID) ? (string)data[KEY_UUID] : string.Empty;
         if(diamondDelegate != null) diamondDelegate(Diamond);
         if(goldDelegate != null) goldDelegate(Gold);
         _isFirstTime = data.Keys.Contains(KEY_FIRST_TIME) ? (bool)data[KEY_FIRST_TIME] : true;

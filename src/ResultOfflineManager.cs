@@ -27,7 +27,7 @@ private Color _drawTextColor = new Color(1f, 1f, 1f);
 
 void OnEnable()
 {
-string path = string.Format("{0}{1}", Application.persistentDataPath, "/temp_stage.dat");
+string path = string.Format("{0}{1}", Application.persistentDataPath, "/temp_offline.dat");
 if(File.Exists(path))
 {
     File.Delete(path);

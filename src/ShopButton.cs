@@ -116,9 +116,9 @@ public class ShopButton : MonoBehaviour {
 			return;
 		}
 
-		// Reached only after a successful gold or diamond charge.
+		// Reached only after a successful gold or diamond charge; ButtonType.DIAMOND has no case,
+		// so nothing is added for it here.
 		switch(_buttonType) {
-			case ButtonType.DIAMOND:			PlayerInfo.Instance.Diamond += _reward;				break;
 			case ButtonType.GOLD:				PlayerInfo.Instance.Gold += _reward;				break;
 			case ButtonType.SIZE_UP:			PlayerInfo.Instance.Item_SizeUp += _reward;			break;
 			case ButtonType.GUTTER:				PlayerInfo.Instance.Item_NoGutter += _reward;		break;

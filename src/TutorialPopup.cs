@@ -1,6 +1,6 @@
 /*
  * The in-game tutorial: a hint over the lane for the step the player is at (throw, tilt).
- * Tapping it ends the tutorial.
+ * It ends when the player taps it or throws the ball.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -26,8 +26,18 @@ public class TutorialPopup : MonoBehaviour
 		_hintText.text = step == TUTORIAL_STEP.TILT ? "Tilt the phone to steer the ball" : "Swipe up to throw the ball";
 	}
 
+	// <투구하면 튜토리얼 종료>
+	void Update()
+	{
+		if (Game.Instance._ball.ballStatus != MoveBall.BallStatus.STAND_BY)
+		{
+			close();
+		}
+	}
+	// </투구하면 튜토리얼 종료>
+
 	// <튜토리얼 종료>
-	public void OnClick()
+	public void close()
 	{
 		Game.Instance.isTutorial = false;
 		gameObject.SetActive(false);

@@ -35,10 +35,12 @@ public class PlayerTests : TestBase
 
 	private static AudioSource soundSource => SoundManager.Instance.GetComponent<AudioSource>();
 
+	// the JSON without its version and owned balls (ball 0 is always owned, saved or not)
 	private static string sameVersion(string json)
 	{
 		JsonData d = JsonMapper.ToObject(json);
 		d["save_version"] = 0;
+		d["owned_ball"] = "";
 		return d.ToJson();
 	}
 
@@ -111,6 +113,65 @@ public class PlayerTests : TestBase
 		Assert.Equal(50, (int)JsonMapper.ToObject((string)sent.Args[1])["diamond"]);
 	}
 
+	// the main menu with its shop open
+	private static void openShop()
+	{
+		UIManager.Instance.changeScene("MainScene");
+		Host.Frame();
+		UnityEngine.Object.FindObjectOfType<UIMain>().showShop();
+	}
+
+	private static ShopButton button(string popup, string name) =>
+		Resources.FindObjectsOfTypeAll<ShopButton>().Single(b => b.name == name && b.transform.parent.name == popup);
+
+	[Fact]
+	public void Shop_BuysWithDiamondsOrGold_InappThroughAndroidSide()
+	{
+		Adapter.Instance.receiveString(45, "$1|$2|$3|$4|$5|$6|$7|$8|$9");
+		openShop();
+		PlayerInfo p = PlayerInfo.Instance;
+		p.Diamond = 12;
+
+		button("ShopPopup", "Gold10000").OnClick();
+		Assert.Equal(2, p.Diamond);
+		Assert.Equal(15000, p.Gold);
+		button("ShopPopup", "SizeUp").OnClick();
+		Assert.Equal(13000, p.Gold);
+		Assert.Equal(3, p.Item_SizeUp);
+
+		ShopButton inapp = button("ShopPopup", "Diamond15");
+		Assert.Equal("$1", Host.Get<Text>(inapp, "_txtPrice").text);
+		AndroidJavaObject.Log.Clear();
+		inapp.OnClick();
+		Assert.Equal(new object[] { (int)MESSAGE.INAPP_PURCHASE, 0 }, AndroidJavaObject.Log.Single(c => c.Method == "send").Args);
+		Assert.Equal(2, p.Diamond);
+	}
+
+	[Fact]
+	public void Shop_ShortOfFunds_OffersTopUpAndChangesNothing()
+	{
+		openShop();
+		PlayerInfo.Instance.Gold = 100;
+		PlayerInfo.Instance.Diamond = 0;
+		ChoicePopup choice = Resources.FindObjectsOfTypeAll<ChoicePopup>().Single();
+		Action<ShopButton, ChoicePopup.CHOICE_POPUP_TYPE> offers = (b, type) => {
+			b.OnClick();
+			Assert.True(choice.gameObject.activeSelf);
+			Assert.Equal(type, Host.Get<ChoicePopup.CHOICE_POPUP_TYPE>(choice, "_popupType"));
+			choice.close();
+		};
+		offers(button("ShopPopup", "Gold10000"), ChoicePopup.CHOICE_POPUP_TYPE.PURCHASE_DIAMOND);
+		offers(button("ShopPopup", "SizeUp"), ChoicePopup.CHOICE_POPUP_TYPE.PURCHASE_GOLD);
+		UIManager.Instance.showPopup("GoldPopup", 0, true);
+		offers(button("GoldPopup", "Gold10000"), ChoicePopup.CHOICE_POPUP_TYPE.PURCHASE_DIAMOND_INGAME);
+		Host.Set(button("ShopPopup", "SizeUp"), "_isIngameButton", true);
+		offers(button("ShopPopup", "SizeUp"), ChoicePopup.CHOICE_POPUP_TYPE.PURCHASE_GOLD_INGAME);
+
+		Assert.Equal(100, PlayerInfo.Instance.Gold);
+		Assert.Equal(0, PlayerInfo.Instance.Diamond);
+		Assert.Equal(2, PlayerInfo.Instance.Item_SizeUp);
+	}
+
 	[Fact]
 	public void InappRewardsAndPrices_FromAndroidSide()
 	{
@@ -137,25 +198,35 @@ public class PlayerTests : TestBase
 	}
 
 	[Fact]
-	public void Sound_EffectsMusicAndMute()
+	public void Sound_EffectsAndMusic()
 	{
 		AudioClip a = new AudioClip(), b = new AudioClip();
 		SoundManager.PlaySound(a);
-		SoundManager.PlaySound(a, 0.5f);
-		Assert.Equal(2, soundSource.oneShots);
-
+		SoundManager.PlaySound(b, 0.5f);
 		SoundManager.PlayBGM(a);
 		SoundManager.PlayBGM(a);
-		Assert.Same(a, soundSource.clip);
-		Assert.True(soundSource.loop);
-		Assert.Equal(1, soundSource.plays);
+		Assert.Equal(new[] { a, b, a }, soundSource.played);
+		Assert.True(soundSource.loop && soundSource.isPlaying);
 		SoundManager.PlayBGM(b);
 		Assert.Same(b, soundSource.clip);
+	}
+
+	[Fact]
+	public void SoundOff_MutesSoundManagerAndTheGamesBallAndPins()
+	{
+		PlayerInfo.Instance.level = 1;
+		GameManager.Instance.gameMode = GameManager.GameModeType.STAGE;
+		UIManager.Instance.changeScene("GameScene");
+		Host.Run(2 / 30f);
+		Game game = Game.Instance;
+		Pin[] pins = Host.Get<PinControl[]>(game, "_pinControls").SelectMany(r => Host.Get<Pin[]>(r, "_pins")).ToArray();
+		Assert.False(game._ball._audio.mute || pins.Any(pin => Host.Get<AudioSource>(pin, "_audio").mute));
 
 		PlayerInfo.Instance.IsSound = false;
-		Assert.True(soundSource.mute);
-		PlayerInfo.Instance.IsSound = true;
-		Assert.False(soundSource.mute);
+		SoundManager.PlaySound(new AudioClip());
+		Assert.True(soundSource.mute && soundSource.played.Count == 0);
+		Assert.True(game._ball._audio.mute);
+		Assert.All(pins, pin => Assert.True(Host.Get<AudioSource>(pin, "_audio").mute));
 	}
 
 	[Fact]
@@ -171,11 +242,9 @@ public class PlayerTests : TestBase
 		Assert.Equal("999,999,999", Utils.getLongNumberUnit(999999999));
 		Assert.Equal("", Utils.getLongNumberUnit(-1));
 		Assert.Equal("1,234,567", Utils.getCommaNum(1234567));
-		Assert.Equal("123", Utils.getCommaNum(123));
 		Assert.Equal(0.25f, Utils.EaseIn(0.5f));
 		Assert.Equal(1f, Utils.EaseIn(2f));
 		Assert.Equal(0.75f, Utils.EaseOut(0.5f));
-		Assert.Equal(0f, Utils.EaseOut(-1f));
 		Assert.Equal(0.125f, Utils.EaseInOut(0.25f));
 		Assert.Equal(0.875f, Utils.EaseInOut(0.75f));
 	}

@@ -27,7 +27,12 @@ namespace UnityEngine
 		/// <summary>Destroys every object, clears the engine's state and puts the app's data under folder.</summary>
 		public static void Reset(string folder)
 		{
-			foreach (GameObject go in _objects.ToArray()) destroyNow(go);
+			// What a teardown callback makes (a singleton asked for in OnDisable) goes too.
+			for (int pass = 0; pass < 10 && _objects.Count > 0; pass++)
+			{
+				foreach (GameObject go in _objects.ToArray()) destroyNow(go);
+			}
+			foreach (GameObject go in _objects.ToArray()) destroyTree(go);
 			_objects.Clear();
 			_coroutines.Clear();
 			_deferred.Clear();
@@ -104,7 +109,7 @@ namespace UnityEngine
 				_deferred.Clear();
 				foreach (MonoBehaviour mb in list)
 				{
-					if (!mb._destroyed && mb.gameObject.activeInHierarchy && !isPrefab(mb.gameObject)) awake(mb);
+					if (!mb._destroyed && !mb._awoken && mb.gameObject.activeInHierarchy && !isPrefab(mb.gameObject)) awake(mb);
 				}
 			}
 		}
@@ -252,6 +257,8 @@ namespace UnityEngine
 		private static void activate(GameObject go)
 		{
 			if (!go._activeSelf) return;
+			// A child that the parent's OnEnable activates has had its own callbacks already.
+			List<Transform> children = go.transform._children.FindAll(t => t.gameObject._activeSelf);
 			foreach (Component c in go._components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
@@ -259,7 +266,8 @@ namespace UnityEngine
 				if (!go.activeInHierarchy) return;
 				awake(mb);
 			}
-			foreach (Transform t in go.transform._children.ToArray()) activate(t.gameObject);
+			if (!go.activeInHierarchy) return;
+			foreach (Transform t in children) activate(t.gameObject);
 		}
 
 		private static void deactivate(GameObject go)
