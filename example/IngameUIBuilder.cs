@@ -1,4 +1,4 @@
-// Owner: helper INGAME-UI. The in-game UI tree under a parent; returns its UIIngame.
+// The in-game UI tree under a parent; returns its UIIngame.
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;

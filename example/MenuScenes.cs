@@ -1,4 +1,4 @@
-// Owner: helper UI. Intro, AgreeScene and MainScene.
+// Intro, AgreeScene and MainScene.
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,4 @@
-// Owner: helper WEB. MoreScene and the CrossPopup.
+// MoreScene and the CrossPopup.
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,4 @@
-// Owner: helper MULTI. BettingPopup (menu), and the in-game multiplayer parts.
+// BettingPopup (menu), and the in-game multiplayer parts.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,8 +14,10 @@ public static class MultiPopups
 		foreach (long bet in BETS)
 		{
 			GameObject go = Build.Go("Bet" + bet, popup.transform);
-			Build.Add<Button>(go);
-			Host.Set(Build.Add<BettingButton>(go), "_price", bet);
+			Button button = Build.Add<Button>(go);
+			BettingButton betting = Build.Add<BettingButton>(go);
+			Host.Set(betting, "_price", bet);
+			button.onClick.AddListener(betting.OnClick);
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Owner: helper UI. Popups shared by scenes.
+// Popups shared by scenes.
 using UnityEngine;
 
 public static class Popups

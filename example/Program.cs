@@ -1,5 +1,5 @@
-// Owner: helper UI. The host program: starts the game at the intro scene, then plays the commands
-// read one a line from standard input (tap, back, throw, java, wait, look, quit).
+// The host program: starts the game at the intro scene, then plays the commands
+// read one a line from standard input (tap, press, back, throw, java, wait, look, quit).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,6 +22,8 @@ public static class Program
 			AndroidJavaObject.SetAnswer("com.velrovo.plugins.Plugins", "GetLanguageCode", language);
 			AndroidJavaObject.SetAnswer("com.velrovo.util.CrossManager", "cross_getLanguage", language);
 		}
+		// the more-games list comes from this machine: <data>/web/moregames.json, if it is there
+		MoreManager.Instance.strListUrl = new Uri(Path.Combine(Path.GetFullPath(data), "web", "moregames.json")).AbsoluteUri;
 		Scenes.Install();
 		SceneManager.LoadScene(Scenes.INTRO);
 		// one frame loads the scene, the next starts its objects
@@ -36,9 +38,14 @@ public static class Program
 			if (words.Length == 0 || words[0].StartsWith("#"))
 				continue;
 			Console.WriteLine("> " + line.Trim());
+			int sent = AndroidJavaObject.Log.Count;
 			try
 			{
-				if (!Play(words))
+				bool more = Play(words);
+				// what the game sent to the Android side meanwhile
+				for (int i = sent; i < AndroidJavaObject.Log.Count; ++i)
+					Console.WriteLine("  to android: " + Call(AndroidJavaObject.Log[i]));
+				if (!more)
 					break;
 				if (Application.quitRequested)
 				{
@@ -71,9 +78,10 @@ public static class Program
 				Host.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
 				Console.WriteLine("waited " + rest + " s: " + Where());
 				break;
+			case "press": Console.WriteLine(Press(rest)); break;
 			case "look": Look(); break;
 			case "quit": return false;
-			default: Console.WriteLine("commands: tap Class.method [arg], back, throw ..., java method args, wait SECONDS, look, quit"); break;
+			default: Console.WriteLine("commands: tap Class.method [arg], press LABEL, back, throw ..., java method args, wait SECONDS, look, quit"); break;
 		}
 		return true;
 	}
@@ -115,7 +123,6 @@ public static class Program
 	// delivers a message from the Android side, then prints what the game sent back
 	private static void Java(string name, string data)
 	{
-		int before = AndroidJavaObject.Log.Count;
 		MethodInfo method = typeof(Adapter).GetMethod(name, new Type[] { typeof(string) });
 		if (method == null)
 		{
@@ -125,15 +132,33 @@ public static class Program
 		method.Invoke(Adapter.Instance, new object[] { data });
 		Host.Frame();
 		Console.WriteLine("java " + name + " " + data + ": " + Where());
-		for (int i = before; i < AndroidJavaObject.Log.Count; ++i)
-			Console.WriteLine("  to android: " + Call(AndroidJavaObject.Log[i]));
+	}
+
+	// a click on the active button labelled so (its object's name or a text on it, e.g. a stage
+	// number), as a finger gives it: only an enabled, interactable button reacts
+	private static string Press(string label)
+	{
+		foreach (UnityEngine.UI.Button button in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>())
+		{
+			bool named = button.gameObject.name == label;
+			foreach (UnityEngine.UI.Text text in button.GetComponentsInChildren<UnityEngine.UI.Text>(true))
+				named |= text.text == label;
+			if (!named)
+				continue;
+			if (!button.enabled || !button.interactable)
+				return "button " + label + " is locked";
+			button.onClick.Invoke();
+			Host.Run(0.2f);
+			return "pressed " + label + ": " + Where();
+		}
+		return "no button " + label;
 	}
 
 	private static string Call(AndroidCall call)
 	{
 		List<string> args = new List<string>();
 		foreach (object a in call.Args)
-			args.Add(a is byte[] ? "byte[" + ((byte[])a).Length + "]" : Convert.ToString(a));
+			args.Add(a is byte[] ? string.Join("|", (byte[])a) : Convert.ToString(a));
 		if (call.Method == "send" && args.Count > 0)
 			args[0] = ((MESSAGE)int.Parse(args[0])).ToString();
 		return call.Method + "(" + string.Join(", ", args) + ")";
