@@ -147,9 +147,13 @@ public class GameTests : TestBase
 		TurnNoticeManager notice = find<TurnNoticeManager>();
 		Assert.Equal("Player 2 Start", text(notice, "_playerText"));
 		notice.OnClick();
+		string save = Path.Combine(DataDir, "temp_offline.dat");
+		Assert.True(File.Exists(save));
 		bowl("0-3");
 		Assert.EndsWith("score 30 : 4 [GameOverPopup]", bowl(""));
 		Assert.Equal("PLAYER 1 WIN", text(find<ResultOfflineManager>(), "_resultText"));
+		// the finished game's save goes, so the menu offers no continue
+		Assert.False(File.Exists(save));
 	}
 
 	[Fact]
