@@ -87,7 +87,7 @@ public static class GameSceneBuilder
 		// </cameras>
 
 		IngameUIBuilder.Build(root);
-		popup<ContinuePopup>("ContinuePopup", root);
+		Popups.Popup<ContinuePopup>("ContinuePopup", root);
 		gameOverPopup(root);
 		Popups.Common(root);
 		MultiPopups.Ingame(root, game);
@@ -121,17 +121,10 @@ public static class GameSceneBuilder
 	}
 	// </a rack of ten pins>
 
-	private static T popup<T>(string name, Transform parent) where T : UIScreen
-	{
-		T popup = Make.Child<T>(name, parent, false);
-		Host.Set(popup, "_isPopup", true);
-		return popup;
-	}
-
 	// <GameOverPopup: one result panel a game mode, each shown by GameoverPopup>
 	private static void gameOverPopup(Transform parent)
 	{
-		GameoverPopup popup = popup<GameoverPopup>("GameOverPopup", parent);
+		GameoverPopup popup = Popups.Popup<GameoverPopup>("GameOverPopup", parent);
 		GameObject multiRetry = Host.Get<Image>(popup, "_multiRetry").gameObject;
 		Make.Add<Button>(multiRetry);
 

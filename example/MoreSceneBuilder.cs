@@ -33,7 +33,6 @@ public static class MoreSceneBuilder
 	// the inactive "CrossPopup" that UIMain opens on the menu
 	public static void CrossPopup(Transform parent)
 	{
-		GameObject go = Make.Go("CrossPopup", parent, false);
-		Host.Set(Make.Add<CrossPopup>(go), "_isPopup", true);
+		Popups.Popup<CrossPopup>("CrossPopup", parent);
 	}
 }

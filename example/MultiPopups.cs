@@ -9,8 +9,7 @@ public static class MultiPopups
 
 	public static void Betting(Transform parent)
 	{
-		BettingPopup popup = Build.Child<BettingPopup>("BettingPopup", parent, false);
-		Host.Set(popup, "_isPopup", true);
+		BettingPopup popup = Popups.Popup<BettingPopup>("BettingPopup", parent);
 		foreach (long bet in BETS)
 		{
 			GameObject go = Build.Go("Bet" + bet, popup.transform);
@@ -26,8 +25,7 @@ public static class MultiPopups
 	{
 		foreach (string name in new string[] { "MultiStartPopup", "KorMultiStartPopup" })
 		{
-			MultiStartPopup popup = Build.Child<MultiStartPopup>(name, parent, false);
-			Host.Set(popup, "_isPopup", true);
+			MultiStartPopup popup = Popups.Popup<MultiStartPopup>(name, parent);
 			Build.Child<MultiInfoDataManager>("MultiInfo", popup.transform);
 		}
 

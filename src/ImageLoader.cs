@@ -16,7 +16,7 @@ public class ImageLoader : MonoBehaviour
         	StartCoroutine(LoadImage(strUrl));
         }
 		
-		private static string getCacheFilePath(string url)
+		public static string getCacheFilePath(string url)
 		{
 			string name = url.Substring(url.LastIndexOf('/') + 1);
 			if(name.Length == 0 || name == "." || name == ".." || name != Path.GetFileName(name) || name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)

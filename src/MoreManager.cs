@@ -118,7 +118,7 @@ public class MoreManager : MonoBehaviour
 
 			foreach(string url in getImageUrls())
 			{
-				if(!File.Exists(getCacheFilePath(url)))
+				if(!File.Exists(ImageLoader.getCacheFilePath(url)))
 				{
 					m_imageLoader.Start_ImageLoad(url);
 				}
@@ -160,11 +160,6 @@ public class MoreManager : MonoBehaviour
 		return urls;
 	}
 
-	private static string getCacheFilePath(string url)
-	{
-		return Application.persistentDataPath + "/" + url.Substring(url.LastIndexOf('/') + 1);
-	}
-
 	public bool isMoreViewOk()
 	{
 		if(m_jsonList == null || m_jsonList["GAMES"].Count < ICON_COUNT)
@@ -172,7 +167,7 @@ public class MoreManager : MonoBehaviour
 
 		foreach(string url in getImageUrls())
 		{
-			if(!File.Exists(getCacheFilePath(url)))
+			if(!File.Exists(ImageLoader.getCacheFilePath(url)))
 				return false;
 		}
 
@@ -186,16 +181,16 @@ public class MoreManager : MonoBehaviour
 		for(int i = 0 ; i < iconInfo.Length ; ++ i)
 		{
 			iconInfo[i].strPackage = jsonGames[i]["PACKAGE"].ToString();
-			iconInfo[i].strImgfile = getCacheFilePath(jsonGames[i]["IMAGE"].ToString());
+			iconInfo[i].strImgfile = ImageLoader.getCacheFilePath(jsonGames[i]["IMAGE"].ToString());
 			iconInfo[i].nExist = mobi_isInstalled(iconInfo[i].strPackage) ? MOBI_EXIST._exist : MOBI_EXIST._notexist;
 		}
 
-		etcInfo.strBackgroundfile = getCacheFilePath(m_jsonList["BACKGROUND"].ToString());
-		etcInfo.strBtnbackfile = getCacheFilePath(m_jsonList["BTNBACK"].ToString());
-		etcInfo.strGotitfile = getCacheFilePath(m_jsonList["GOTIT"].ToString());
-		etcInfo.strXbtnfile = getCacheFilePath(m_jsonList["XBTN"].ToString());
-		etcInfo.strMorebtnfile = getCacheFilePath(m_jsonList["MOREBTN"].ToString());
-		etcInfo.strStartbtnfile = getCacheFilePath(m_jsonList["STARTBTN"].ToString());
+		etcInfo.strBackgroundfile = ImageLoader.getCacheFilePath(m_jsonList["BACKGROUND"].ToString());
+		etcInfo.strBtnbackfile = ImageLoader.getCacheFilePath(m_jsonList["BTNBACK"].ToString());
+		etcInfo.strGotitfile = ImageLoader.getCacheFilePath(m_jsonList["GOTIT"].ToString());
+		etcInfo.strXbtnfile = ImageLoader.getCacheFilePath(m_jsonList["XBTN"].ToString());
+		etcInfo.strMorebtnfile = ImageLoader.getCacheFilePath(m_jsonList["MOREBTN"].ToString());
+		etcInfo.strStartbtnfile = ImageLoader.getCacheFilePath(m_jsonList["STARTBTN"].ToString());
 	}
 
 #region JAVA

@@ -280,7 +280,7 @@ namespace UnityEngine
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object
 		{
 			List<T> list = new List<T>();
-			foreach (Object o in Host.FindAll(typeof(T))) list.Add((T)o);
+			foreach (Object o in Host.Find(typeof(T), true)) list.Add((T)o);
 			return list.ToArray();
 		}
 

@@ -152,25 +152,13 @@ namespace UnityEngine
 
 		internal static bool isPrefab(GameObject go) { return _prefabs.Count > 0 && _prefabs.Contains(go.transform.root.gameObject); }
 
-		internal static IEnumerable<Object> Find(Type type, bool includeInactive)
-		{
-			foreach (GameObject go in _objects.ToArray())
-			{
-				if (go._destroyed || isPrefab(go)) continue;
-				if (!includeInactive && !go.activeInHierarchy) continue;
-				if (type.IsAssignableFrom(typeof(GameObject))) { yield return go; continue; }
-				foreach (Component c in go._components.ToArray())
-				{
-					if (!c._destroyed && type.IsInstanceOfType(c)) yield return c;
-				}
-			}
-		}
-
-		internal static IEnumerable<Object> FindAll(Type type)
+		// all: inactive objects and prefabs too, as Resources.FindObjectsOfTypeAll finds assets.
+		internal static IEnumerable<Object> Find(Type type, bool all)
 		{
 			foreach (GameObject go in _objects.ToArray())
 			{
 				if (go._destroyed) continue;
+				if (!all && (isPrefab(go) || !go.activeInHierarchy)) continue;
 				if (type.IsAssignableFrom(typeof(GameObject))) { yield return go; continue; }
 				foreach (Component c in go._components.ToArray())
 				{
