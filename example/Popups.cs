@@ -1,5 +1,6 @@
 // Popups shared by scenes.
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Popups
 {
@@ -23,7 +24,15 @@ public static class Popups
 		Shop("Diamond15", Popup<UIScreen>("DiamondPopup", parent).transform, 41, ShopButton.ButtonType.DIAMOND, Def.PAY_TYPE.INAPP, 0, 0, true);
 		Shop("Gold10000", Popup<UIScreen>("GoldPopup", parent).transform, 42, ShopButton.ButtonType.GOLD, Def.PAY_TYPE.DIAMOND, 10, 10000, true);
 
-		Popup<UIScreen>("SettingPopup", parent);
+		// the settings: the sound switch and the marks that show its state
+		SettingPopup setting = Popup<SettingPopup>("SettingPopup", parent);
+		Build.Child<Button>("Sound", setting.transform).onClick.AddListener(setting.changeSound);
+		foreach (string state in new string[] { "On", "Off" })
+		{
+			Text mark = Build.Child<Text>("Sound" + state, setting.transform);
+			mark.text = "sound " + state.ToLower();
+			Host.Set(setting, "_sound" + state, mark.gameObject);
+		}
 	}
 
 	// an inactive popup object of that name; one without its own class is a plain UIScreen popup

@@ -44,6 +44,7 @@ public class MoveBall : MonoBehaviour
 		InputManager.Instance.touchEvent += onTouch;
 
 		ballChanged( PlayerInfo.Instance.equipBall );
+		_audio.mute = !PlayerInfo.Instance.IsSound;
 	}
 
 	// <스와이프를 레인 위 세 점으로>
@@ -186,10 +187,10 @@ public class MoveBall : MonoBehaviour
 		// </핀에 도착하면 물리에 맡김>
 	}
 
-	// <경로 굴리기 중지: 지금 속도로 물리에 맡김>
+	// <경로 굴리기 중지: 지금 속도로 물리에 맡김, 서 있던 공은 다음 차례까지 투구 불가>
 	public void stopBall()
 	{
-		if( ballStatus != BallStatus.MOVE )
+		if( ballStatus == BallStatus.STOP )
 			return;
 
 		ballStatus = BallStatus.STOP;

@@ -2,7 +2,8 @@
  * Keeps the scene's screens and the stack of open popups. changeScene loads a scene (its screens
  * and popups go with it); registScreen/showScreen switch the shown screen (the first screen a scene
  * registers is shown, later ones wait hidden); showPopup finds the popup object by name, inactive
- * too, shows it on top (closeOthers closes the open ones first) and hands it the extra value.
+ * too, shows it on top of the open ones, which stay open beneath it, and hands it the extra value
+ * (callers close their own popup first where they mean to; the third argument asks nothing more).
  * Each frame the back key (Escape) goes to the top popup, else to the shown screen.
  */
 using UnityEngine;
@@ -72,7 +73,7 @@ public class UIManager : MonoBehaviour
 		_currentScreen = null;
 	}
 
-	public void showPopup(string name, int extraValue = 0, bool closeOthers = false)
+	public void showPopup(string name, int extraValue = 0, bool flag = false)
 	{
 		UIScreen popup = null;
 		foreach (UIScreen screen in Resources.FindObjectsOfTypeAll<UIScreen>())
@@ -87,18 +88,6 @@ public class UIManager : MonoBehaviour
 		{
 			Debug.LogWarning("no popup " + name);
 			return;
-		}
-
-		if (closeOthers)
-		{
-			foreach (UIScreen open in _popups)
-			{
-				if (open != null)
-				{
-					open.gameObject.SetActive(false);
-				}
-			}
-			_popups.Clear();
 		}
 
 		_popups.Remove(popup);

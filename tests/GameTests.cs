@@ -97,6 +97,11 @@ public class GameTests : TestBase
 		popup.continueGame();
 		Assert.True(find<ChoicePopup>().gameObject.activeSelf && popup.gameObject.activeSelf);
 		Assert.Equal(4, game.currentMaxFrame);
+		// the top-up offer opens the diamond shop over the continue offer, which waits beneath it
+		find<ChoicePopup>().OnClick();
+		Assert.Equal(new[] { "ContinuePopup", "DiamondPopup" }, UIManager.Instance.openPopups().Select(p => p.gameObject.name));
+		UIManager.Instance.closePopup();
+		Assert.Equal(popup, UIManager.Instance.openPopups().Single());
 		popup.cancelContinue();
 		Assert.True(find<GameoverPopup>().gameObject.activeSelf);
 
@@ -105,6 +110,7 @@ public class GameTests : TestBase
 			GameManager.Instance.continueCount = countPrice[0];
 			UIManager.Instance.showPopup("ContinuePopup", 0, true);
 			Assert.Equal(countPrice[1].ToString(), text(popup, "_txtPrice"));
+			UIManager.Instance.closePopup();
 		}
 	}
 

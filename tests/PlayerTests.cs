@@ -212,21 +212,28 @@ public class PlayerTests : TestBase
 	}
 
 	[Fact]
-	public void SoundOff_MutesSoundManagerAndTheGamesBallAndPins()
+	public void SoundSwitch_SavedOffMutesNewGame_SettingPopupTurnsItOn()
 	{
+		PlayerInfo.Instance.IsSound = false;
+		SoundManager.PlaySound(new AudioClip());
+		Assert.True(soundSource.mute && soundSource.played.Count == 0);
 		PlayerInfo.Instance.level = 1;
 		GameManager.Instance.gameMode = GameManager.GameModeType.STAGE;
 		UIManager.Instance.changeScene("GameScene");
 		Host.Run(2 / 30f);
 		Game game = Game.Instance;
 		Pin[] pins = Host.Get<PinControl[]>(game, "_pinControls").SelectMany(r => Host.Get<Pin[]>(r, "_pins")).ToArray();
-		Assert.False(game._ball._audio.mute || pins.Any(pin => Host.Get<AudioSource>(pin, "_audio").mute));
-
-		PlayerInfo.Instance.IsSound = false;
-		SoundManager.PlaySound(new AudioClip());
-		Assert.True(soundSource.mute && soundSource.played.Count == 0);
 		Assert.True(game._ball._audio.mute);
 		Assert.All(pins, pin => Assert.True(Host.Get<AudioSource>(pin, "_audio").mute));
+
+		UIManager.Instance.showPopup("SettingPopup");
+		SettingPopup setting = UnityEngine.Object.FindObjectOfType<SettingPopup>();
+		Assert.False(Host.Get<GameObject>(setting, "_soundOn").activeSelf);
+		setting.changeSound();
+		Assert.True(Host.Get<GameObject>(setting, "_soundOn").activeSelf && !Host.Get<GameObject>(setting, "_soundOff").activeSelf);
+		Assert.False(soundSource.mute || game._ball._audio.mute || pins.Any(pin => Host.Get<AudioSource>(pin, "_audio").mute));
+		restart();
+		Assert.True(PlayerInfo.Instance.IsSound);
 	}
 
 	[Fact]

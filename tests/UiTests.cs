@@ -113,6 +113,7 @@ public class UiTests : TestBase
 		Assert.True(profile.gameObject.activeSelf);
 		Assert.False(main.gameObject.activeSelf);
 		Assert.Equal("Total 10 / Win 7 (70%)", Host.Get<Text>(profile, "_txtRecord").text);
+		Assert.Equal("none", Host.Get<Image>(profile, "_imgFlag").sprite.name);
 		back();
 		Assert.True(main.gameObject.activeSelf);
 		Assert.False(profile.gameObject.activeSelf);
@@ -138,7 +139,7 @@ public class UiTests : TestBase
 	}
 
 	[Fact]
-	public void PopupStack_StacksOnOpen_ClosesOthersOnRequest_BackGoesToTheTop()
+	public void PopupStack_StacksOnOpen_OthersStayBeneath_BackGoesToTheTop()
 	{
 		PlayerInfo.Instance.attendanceDay = Today;
 		menu();
@@ -151,11 +152,12 @@ public class UiTests : TestBase
 		find<ChoicePopup>("ChoicePopup").OnClick();
 		Assert.Equal("ShopPopup", open);
 		UIManager.Instance.showPopup("SettingPopup", 0, true);
-		Assert.Equal("SettingPopup", open);
-		Assert.False(find<UIScreen>("ShopPopup").gameObject.activeSelf);
+		Assert.Equal("ShopPopup,SettingPopup", open);
 
-		// a popup that hid itself is no longer open: back goes to the screen (the quit popup)
+		// a popup that hid itself is no longer open: back goes to the one beneath, then the screen
 		find<UIScreen>("SettingPopup").gameObject.SetActive(false);
+		back();
+		Assert.Equal("", open);
 		back();
 		Assert.Equal("QuitPopup", open);
 	}
