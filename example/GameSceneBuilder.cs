@@ -127,6 +127,10 @@ public static class GameSceneBuilder
 		GameoverPopup popup = Popups.Popup<GameoverPopup>("GameOverPopup", parent);
 		GameObject multiRetry = Host.Get<Image>(popup, "_multiRetry").gameObject;
 		Make.Add<Button>(multiRetry);
+		// the review prompt, hidden until GameoverPopup asks, with its question inside
+		GameObject review = Host.Get<GameObject>(popup, "_reviewPopup");
+		review.SetActive(false);
+		Host.Get<Text>(popup, "_txtReview").transform.SetParent(review.transform, false);
 
 		result<ResultMultiManager>(popup, "_multi");
 		result<ResultMultiKorManager>(popup, "_multiKor");

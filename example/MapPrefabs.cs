@@ -11,25 +11,25 @@ public static class MapPrefabs
 	public static void Wire(MapTools tools)
 	{
 		GameObject[] rooms = new GameObject[Enum.GetValues(typeof(BGType)).Length];
-		for (int i = 0; i < rooms.Length; i++) rooms[i] = Host.Prefab(Build.Go(((BGType)i).ToString()));
+		for (int i = 0; i < rooms.Length; i++) rooms[i] = Host.Prefab(Make.Go(((BGType)i).ToString()));
 		GameObject[] lanes = new GameObject[Enum.GetValues(typeof(LaneType)).Length];
-		for (int i = 0; i < lanes.Length; i++) lanes[i] = Host.Prefab(Build.Go(((LaneType)i).ToString()));
+		for (int i = 0; i < lanes.Length; i++) lanes[i] = Host.Prefab(Make.Go(((LaneType)i).ToString()));
 
 		GameObject[] obstacles = new GameObject[Enum.GetValues(typeof(Obstacle.ObstacleType)).Length];
 		for (int i = 0; i < obstacles.Length; i++)
 		{
-			obstacles[i] = Host.Prefab(Build.Go(((Obstacle.ObstacleType)i).ToString()));
-			Obstacle obstacle = Build.Add<Obstacle>(obstacles[i]);
+			obstacles[i] = Host.Prefab(Make.Go(((Obstacle.ObstacleType)i).ToString()));
+			Obstacle obstacle = Make.Add<Obstacle>(obstacles[i]);
 			obstacle._type = (Obstacle.ObstacleType)i;
 			Transform[] shutters = new Transform[obstacle._type >= Obstacle.ObstacleType.SHUTTER_1 ? 3 : 0];
-			for (int j = 0; j < shutters.Length; j++) shutters[j] = Build.Go("Shutter" + j, obstacles[i].transform).transform;
+			for (int j = 0; j < shutters.Length; j++) shutters[j] = Make.Go("Shutter" + j, obstacles[i].transform).transform;
 			Host.Set(obstacle, "_shutter", shutters);
 		}
 
 		Host.Set(tools, "_backgroundList", rooms);
 		Host.Set(tools, "_laneList", lanes);
 		Host.Set(tools, "_obstacleList", obstacles);
-		Host.Set(tools, "_backgroundParents", Build.Go("Backgrounds", tools.transform.parent));
+		Host.Set(tools, "_backgroundParents", Make.Go("Backgrounds", tools.transform.parent));
 		// The frame data's targets are world positions 60 ahead of the obstacles' own (MapTools.convertFrame).
 		tools.transform.localPosition = new Vector3(0, 0, 60);
 	}

@@ -1,4 +1,6 @@
 // Intro, AgreeScene and MainScene.
+using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -6,29 +8,33 @@ public static class MenuScenes
 {
 	public static void Intro()
 	{
-		Build.Add<Initialize>(Build.Go("Intro"));
+		GameObject intro = Make.Go("Intro");
+		Make.Add<Initialize>(intro);
+		// the topic file comes from this machine: <data folder>/web/firebase_topic_push.json
+		Make.Child<JSONLoader>("JSONLoader", intro.transform).strJSONUrl =
+			new Uri(Path.Combine(Application.persistentDataPath, "web", "firebase_topic_push.json")).AbsoluteUri;
 	}
 
 	public static void Agree()
 	{
-		GameObject root = Build.Go("AgreeScene");
-		AgreeScene agree = Build.Add<AgreeScene>(root);
+		GameObject root = Make.Go("AgreeScene");
+		AgreeScene agree = Make.Add<AgreeScene>(root);
 		// the two tick marks, hidden until ticked
-		Image use = Build.Child<Image>("AgreeUseCheck", root.transform);
-		Image info = Build.Child<Image>("AgreeInfoCheck", root.transform);
+		Image use = Make.Child<Image>("AgreeUseCheck", root.transform);
+		Image info = Make.Child<Image>("AgreeInfoCheck", root.transform);
 		use.enabled = false;
 		info.enabled = false;
 		Host.Set(agree, "_imgAgreeUse", use);
 		Host.Set(agree, "_imgAgreeInfo", info);
 
 		// the terms, scrolled three paragraphs at a time in a viewport
-		RectTransform viewPort = (RectTransform)Build.Go("TermsViewport", root.transform).transform;
+		RectTransform viewPort = (RectTransform)Make.Go("TermsViewport", root.transform).transform;
 		viewPort.sizeDelta = new Vector2(600, 40);
-		SBTextAlign terms = Build.Child<SBTextAlign>("Terms", viewPort);
+		SBTextAlign terms = Make.Child<SBTextAlign>("Terms", viewPort);
 		RectTransform[] labels = new RectTransform[3];
 		for (int i = 0; i < labels.Length; ++i)
 		{
-			labels[i] = Build.Child<Text>("TermsText" + (i + 1), terms.transform).rectTransform;
+			labels[i] = Make.Child<Text>("TermsText" + (i + 1), terms.transform).rectTransform;
 		}
 		Host.Set(terms, "_viewPort", viewPort);
 		Host.Set(terms, "_txtLabels", labels);
@@ -42,10 +48,10 @@ public static class MenuScenes
 
 	public static void MainScene()
 	{
-		Transform root = Build.Go("MainScene").transform;
+		Transform root = Make.Go("MainScene").transform;
 		// the menu registers first, so it is the screen shown; the profile waits hidden
-		Build.Child<UIMain>("MainMenuUI", root);
-		Build.Child<UIProfile>("ProfileUI", root);
+		Make.Child<UIMain>("MainMenuUI", root);
+		Make.Child<UIProfile>("ProfileUI", root);
 
 		Popups.Popup<UIScreen>("QuitPopup", root);
 		Popups.Popup<UIScreen>("SpecialPopup", root);

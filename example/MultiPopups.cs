@@ -12,9 +12,9 @@ public static class MultiPopups
 		BettingPopup popup = Popups.Popup<BettingPopup>("BettingPopup", parent);
 		foreach (long bet in BETS)
 		{
-			GameObject go = Build.Go("Bet" + bet, popup.transform);
-			Button button = Build.Add<Button>(go);
-			BettingButton betting = Build.Add<BettingButton>(go);
+			GameObject go = Make.Go("Bet" + bet, popup.transform);
+			Button button = Make.Add<Button>(go);
+			BettingButton betting = Make.Add<BettingButton>(go);
 			Host.Set(betting, "_price", bet);
 			button.onClick.AddListener(betting.OnClick);
 		}
@@ -26,25 +26,26 @@ public static class MultiPopups
 		foreach (string name in new string[] { "MultiStartPopup", "KorMultiStartPopup" })
 		{
 			MultiStartPopup popup = Popups.Popup<MultiStartPopup>(name, parent);
-			Build.Child<MultiInfoDataManager>("MultiInfo", popup.transform);
+			Make.Child<MultiInfoDataManager>("MultiInfo", popup.transform);
 		}
 
 		// the chat: a message box prefab, the list it scrolls in, and one button a message
-		MessageBox box = Build.Add<MessageBox>(Host.Prefab(Build.Go("MessageBox")));
+		MessageBox box = Make.Add<MessageBox>(Host.Prefab(Make.Go("MessageBox")));
 		Host.Set(box, "_messages", MESSAGES);
-		GameObject chat = Build.Go("Chat", parent, GameManager.Instance.gameMode == GameManager.GameModeType.MULTI);
-		MessageManager manager = Build.Child<MessageManager>("MessageManager", chat.transform);
+		GameObject chat = Make.Go("Chat", parent, GameManager.Instance.gameMode == GameManager.GameModeType.MULTI);
+		MessageManager manager = Make.Child<MessageManager>("MessageManager", chat.transform);
 		Host.Set(manager, "_messageBox", box.gameObject);
 		for (int i = 0; i < MESSAGES.Length; ++i)
 		{
-			GameObject go = Build.Go("MessageButton" + i, chat.transform);
-			Build.Add<Button>(go);
-			MessageButton button = Build.Add<MessageButton>(go);
-			Host.Set(button, "_messageType", i);
-			Host.Set(button, "_manager", manager);
+			GameObject go = Make.Go("MessageButton" + i, chat.transform);
+			Button button = Make.Add<Button>(go);
+			MessageButton message = Make.Add<MessageButton>(go);
+			Host.Set(message, "_messageType", i);
+			Host.Set(message, "_manager", manager);
+			button.onClick.AddListener(message.OnClick);
 		}
 
-		MultiTimer timer = Build.Child<MultiTimer>("MultiTimer", parent, false);
+		MultiTimer timer = Make.Child<MultiTimer>("MultiTimer", parent, false);
 		Host.Set(game, "_multiTimer", timer);
 	}
 }

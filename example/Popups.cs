@@ -26,10 +26,10 @@ public static class Popups
 
 		// the settings: the sound switch and the marks that show its state
 		SettingPopup setting = Popup<SettingPopup>("SettingPopup", parent);
-		Build.Child<Button>("Sound", setting.transform).onClick.AddListener(setting.changeSound);
+		Make.Child<Button>("Sound", setting.transform).onClick.AddListener(setting.changeSound);
 		foreach (string state in new string[] { "On", "Off" })
 		{
-			Text mark = Build.Child<Text>("Sound" + state, setting.transform);
+			Text mark = Make.Child<Text>("Sound" + state, setting.transform);
 			mark.text = "sound " + state.ToLower();
 			Host.Set(setting, "_sound" + state, mark.gameObject);
 		}
@@ -38,14 +38,14 @@ public static class Popups
 	// an inactive popup object of that name; one without its own class is a plain UIScreen popup
 	public static T Popup<T>(string name, Transform parent) where T : UIScreen
 	{
-		T popup = Build.Child<T>(name, parent, false);
+		T popup = Make.Child<T>(name, parent, false);
 		Host.Set(popup, "_isPopup", true);
 		return popup;
 	}
 
 	private static void Shop(string name, Transform parent, int nameId, ShopButton.ButtonType type, Def.PAY_TYPE pay, int price, int reward, bool ingame)
 	{
-		ShopButton button = Build.Child<ShopButton>(name, parent);
+		ShopButton button = Make.Child<ShopButton>(name, parent);
 		Host.Set(button, "_nameId", nameId);
 		Host.Set(button, "_buttonType", type);
 		Host.Set(button, "_payType", pay);

@@ -30,6 +30,7 @@ public static class Program
 		Host.Frame();
 		Host.Frame();
 		Console.WriteLine("started: " + SceneManager.GetActiveScene().name);
+		printSent(0);
 
 		string line;
 		while ((line = Console.ReadLine()) != null)
@@ -42,9 +43,7 @@ public static class Program
 			try
 			{
 				bool more = Play(words);
-				// what the game sent to the Android side meanwhile
-				for (int i = sent; i < AndroidJavaObject.Log.Count; ++i)
-					Console.WriteLine("  to android: " + Call(AndroidJavaObject.Log[i]));
+				printSent(sent);
 				if (!more)
 					break;
 				if (Application.quitRequested)
@@ -58,6 +57,13 @@ public static class Program
 				Console.WriteLine("error: " + (e.InnerException ?? e).Message);
 			}
 		}
+	}
+
+	// what the game sent to the Android side since that many calls
+	private static void printSent(int from)
+	{
+		for (int i = from; i < AndroidJavaObject.Log.Count; ++i)
+			Console.WriteLine("  to android: " + Call(AndroidJavaObject.Log[i]));
 	}
 
 	// plays one command; false on quit
@@ -120,9 +126,15 @@ public static class Program
 		return "nothing active to tap as " + target;
 	}
 
-	// delivers a message from the Android side, then prints what the game sent back
+	// delivers a message from the Android side, then prints what the game sent back; the store's
+	// purchase report (receiveInt 46) is not delivered: the store stand-in reports no purchase
 	private static void Java(string name, string data)
 	{
+		if (name == "receiveInt" && data.Split('|')[0] == "46")
+		{
+			Console.WriteLine("the store stand-in reports no purchase: nothing delivered");
+			return;
+		}
 		MethodInfo method = typeof(Adapter).GetMethod(name, new Type[] { typeof(string) });
 		if (method == null)
 		{

@@ -152,7 +152,19 @@ public class GameTests : TestBase
 		Assert.StartsWith("thrown TURKEY: frame 5/5, round 0, player 2; score 30 : 0", bowl("0-9"));
 		TurnNoticeManager notice = find<TurnNoticeManager>();
 		Assert.Equal("Player 2 Start", text(notice, "_playerText"));
+		GameObject boxes = Host.Get<ItemBoxManager>(game.ingameUI, "_itemBoxManager").gameObject;
+		Assert.True(Host.Get<GameObject>(notice, "_offline").activeSelf);
+		Assert.False(boxes.activeSelf);
+
+		// the tap hands over to the frame notice, then the ball and the item boxes
 		notice.OnClick();
+		Assert.False(Host.Get<GameObject>(notice, "_offline").activeSelf);
+		Assert.True(Host.Get<GameObject>(game.ingameUI, "_frameNotice").activeSelf);
+		Assert.Equal("FRAME 5", Host.Get<Text>(game.ingameUI, "_frameNoticeText").text);
+		Assert.Equal(MoveBall.BallStatus.STOP, game._ball.ballStatus);
+		Host.Run(1.1f);
+		Assert.False(Host.Get<GameObject>(game.ingameUI, "_frameNotice").activeSelf);
+		Assert.Equal(new object[] { MoveBall.BallStatus.STAND_BY, 2, true }, new object[] { game._ball.ballStatus, game.currentPlayer, boxes.activeSelf });
 		string save = Path.Combine(DataDir, "temp_offline.dat");
 		Assert.True(File.Exists(save));
 		bowl("0-3");
@@ -187,7 +199,7 @@ public class GameTests : TestBase
 	}
 
 	[Fact]
-	public void Items_ChangeBallLaneAndPins_AtZeroSoldForDiamonds()
+	public void Items_ChangeBallLaneAndPins_HintOneAtATime_AtZeroSoldForDiamonds()
 	{
 		PlayerInfo.Instance.level = 1;
 		Game game = start(GameManager.GameModeType.STAGE);
@@ -197,29 +209,46 @@ public class GameTests : TestBase
 		Func<int[]> itemCounts = () => new[] { player.Item_SizeUp, player.Item_NoGutter, player.Item_BonusPin, player.Item_TwinBall, player.Item_GhostBall };
 		int[] before = itemCounts();
 		ItemBox[] boxes = UnityEngine.Object.FindObjectsOfType<ItemBox>().OrderBy(b => b._itemType).ToArray();
+		Func<bool[]> interactable = () => boxes.Select(b => Host.Get<Button>(b, "_button").interactable).ToArray();
 		foreach (ItemBox box in boxes)
 			box.useItem();
 		Assert.Equal(before.Select(c => c - 1), itemCounts());
+		Assert.Equal((before[0] - 1).ToString(), text(boxes[0], "_count"));
+		Assert.All(interactable(), Assert.False);
 		GameObject blocker = Host.Get<GameObject>(game, "_gutterBlocker");
 		Assert.Equal(new object[] { 1.5f, true, 1023, true, LayerMask.NameToLayer("GhostBall") },
 			new object[] { ball._size, blocker.activeSelf, game.bonusPinBitmask, ball._twinBall.gameObject.activeSelf, ball.gameObject.layer });
+
+		// the hint: one description at a time, the earlier box's hint goes off; it closes by itself
+		ItemDescription description = Host.Get<ItemDescription>(boxes[0], "_itemDescription");
+		boxes[2].showDiscription();
+		boxes[3].showDiscription();
+		Assert.True(description.gameObject.activeSelf);
+		Assert.Equal(XmlLocalization.GetValue(String.ITEM_DESC_TWIN_BALL), text(description, "_itemDescription"));
+		Func<int, string> hint = i => Host.Get<Image>(boxes[i], "_imgHint").sprite.name;
+		Assert.Equal(new[] { "_sprHintOff", "_sprHintOn" }, new[] { hint(2), hint(3) });
+		Host.Run(2.6f);
+		Assert.False(description.gameObject.activeSelf);
+		Assert.Equal("_sprHintOff", hint(3));
 
 		// the blocker keeps a side swipe out of the gutter; the items last one throw
 		Assert.StartsWith("thrown: frame 1/3, round 1", bowl("gutter"));
 		Assert.Equal(new object[] { 1f, false, 0, false, LayerMask.NameToLayer("Ball") },
 			new object[] { ball._size, blocker.activeSelf, game.bonusPinBitmask, ball._twinBall.gameObject.activeSelf, ball.gameObject.layer });
+		Assert.All(interactable(), Assert.True);
 
-		// none left: ItemPurchase sells it for diamonds; short of them, the top-up offer
+		// none left: the box shows the price, ItemPurchase sells it for diamonds; short of them, the top-up offer
 		player.Item_SizeUp = 0;
 		player.Diamond = 5;
 		ItemPurchase purchase = Host.Get<ItemPurchase>(boxes[0], "_itemPurchase");
 		for (int i = 0; i < 2; ++i)
 		{
 			boxes[0].useItem();
+			Assert.Equal("5", text(boxes[0], "_count"));
 			Assert.True(purchase.gameObject.activeSelf);
 			purchase.OnClick();
 		}
-		Assert.Equal(new object[] { 0, 1.5f, true }, new object[] { player.Diamond, ball._size, find<ChoicePopup>().gameObject.activeSelf });
+		Assert.Equal(new object[] { 0, 1.5f, true, false }, new object[] { player.Diamond, ball._size, find<ChoicePopup>().gameObject.activeSelf, interactable()[0] });
 	}
 
 	[Fact]

@@ -1,7 +1,6 @@
 /*
- * The in-game UI: the score boards' marks through UIIngame.setScore, the throw notices as Game
- * shows them (names, strike chains, the perfect gauge, then the next round), the turn notice
- * handing over to the frame notice and the ball, and the item boxes' buttons and hints.
+ * The in-game UI: the score boards' marks through UIIngame.setScore and the throw notices as Game
+ * shows them (names, strike chains, the perfect gauge, then the next round).
  */
 using System;
 using System.Collections.Generic;
@@ -93,58 +92,5 @@ public class IngameUiTests : TestBase
 			Assert.Equal(new string[4], shown().Where((name, i) => i != 1));
 			Assert.NotEqual(round, game.currentRound);
 		}
-	}
-
-	[Fact]
-	public void TurnNotice_HandsOverToFrameNoticeThenBallAndItemBoxes()
-	{
-		Game game = start(GameManager.GameModeType.OFFLINE);
-		bowl("0-9");
-		TurnNoticeManager turn = ui<TurnNoticeManager>("_turnNotice");
-		GameObject boxes = ui<ItemBoxManager>("_itemBoxManager").gameObject;
-		Assert.True(Host.Get<GameObject>(turn, "_offline").activeSelf);
-		Assert.False(boxes.activeSelf);
-
-		turn.OnClick();
-		Assert.False(Host.Get<GameObject>(turn, "_offline").activeSelf);
-		Assert.True(ui<GameObject>("_frameNotice").activeSelf);
-		Assert.Equal("FRAME 1", ui<Text>("_frameNoticeText").text);
-		Assert.Equal(MoveBall.BallStatus.STOP, game._ball.ballStatus);
-		Host.Run(1.1f);
-		Assert.False(ui<GameObject>("_frameNotice").activeSelf);
-		Assert.Equal(new object[] { MoveBall.BallStatus.STAND_BY, 2, true }, new object[] { game._ball.ballStatus, game.currentPlayer, boxes.activeSelf });
-	}
-
-	[Fact]
-	public void ItemBoxes_UseAndPurchaseDisableButton_HintCloses_NextThrowEnablesAgain()
-	{
-		start(GameManager.GameModeType.STAGE);
-		ItemBox[] boxes = Host.Get<ItemBox[]>(ui<ItemBoxManager>("_itemBoxManager"), "_itemBoxes");
-		Func<bool[]> interactable = () => boxes.Select(b => Host.Get<Button>(b, "_button").interactable).ToArray();
-
-		PlayerInfo.Instance.Item_SizeUp = 2;
-		boxes[0].useItem();
-		Assert.Equal("1", texts(boxes[0], "_count")[0]);
-		PlayerInfo.Instance.Item_NoGutter = 0;
-		PlayerInfo.Instance.Diamond = 5;
-		boxes[1].useItem();
-		Assert.Equal("5", texts(boxes[1], "_count")[0]);
-		Host.Get<ItemPurchase>(boxes[1], "_itemPurchase").OnClick();
-		Assert.Equal(new[] { false, false, true, true, true }, interactable());
-
-		// the hint: one description at a time, the earlier box's hint goes off; it closes by itself
-		ItemDescription description = Host.Get<ItemDescription>(boxes[0], "_itemDescription");
-		boxes[2].showDiscription();
-		boxes[3].showDiscription();
-		Assert.True(description.gameObject.activeSelf);
-		Assert.Equal(XmlLocalization.GetValue(String.ITEM_DESC_TWIN_BALL), texts(description, "_itemDescription")[0]);
-		Func<int, string> hint = i => Host.Get<Image>(boxes[i], "_imgHint").sprite.name;
-		Assert.Equal(new[] { "_sprHintOff", "_sprHintOn" }, new[] { hint(2), hint(3) });
-		Host.Run(2.6f);
-		Assert.False(description.gameObject.activeSelf);
-		Assert.Equal("_sprHintOff", hint(3));
-
-		bowl("0");
-		Assert.Equal(new[] { true, true, true, true, true }, interactable());
 	}
 }

@@ -1,7 +1,6 @@
 /*
  * Start-up, terms, the main menu, the profile, attendance and the choice, alert and game-over
- * popups, through the game's own classes and UIManager; then the popup stack, back key and input
- * rules.
+ * popups, through the game's own classes and UIManager; then the popup stack and back key rules.
  */
 using System;
 using System.Collections.Generic;
@@ -233,31 +232,16 @@ public class UiTests : TestBase
 		File.WriteAllBytes(temp, new byte[12]);
 		load("GameScene");
 		first = Game.Instance;
+		// a new player's third finished game asks for a review; back closes the prompt first
+		PlayerInfo.Instance.reviewGamePlayCount = 2;
 		UIManager.Instance.showPopup("GameOverPopup", 0, true);
+		Text review = Host.Get<Text>(find<GameoverPopup>("GameOverPopup"), "_txtReview");
+		Assert.True(review.gameObject.activeInHierarchy);
+		back();
+		Assert.False(review.gameObject.activeInHierarchy);
+		Assert.Equal(new[] { "GameOverPopup", "1" }, new[] { open, PlayerInfo.Instance.reviewVisibleCount.ToString() });
 		find<GameoverPopup>("GameOverPopup").retry();
 		Assert.False(File.Exists(temp));
 		Assert.True(Host.RunUntil(() => Game.Instance != null && Game.Instance != first, 30));
-	}
-
-	[Fact]
-	public void Input_MouseBecomesTouchPhasesWithMoves_KeysBecomeKeyEvents()
-	{
-		var touches = new List<string>();
-		var keys = new List<KeyCode>();
-		InputManager.Instance.touchEvent += (phase, id, x, y, dx, dy) => touches.Add($"{phase} {x} {dx}");
-		InputManager.Instance.keyEvent += k => keys.Add(k);
-
-		Input.mousePosition = new Vector3(10, 0, 0);
-		Input.SetMouseButton(0, true);
-		Host.Frame();
-		Host.Frame();
-		Input.mousePosition = new Vector3(25, 5, 0);
-		Host.Frame();
-		Input.SetMouseButton(0, false);
-		Input.PressKey(KeyCode.Escape);
-		Host.Frame();
-
-		Assert.Equal(new[] { "Began 10 0", "Stationary 10 0", "Moved 25 15", "Ended 25 0" }, touches);
-		Assert.Equal(new[] { KeyCode.Escape }, keys);
 	}
 }

@@ -173,7 +173,7 @@ public class WebTests : TestBase
 	}
 
 	[Fact]
-	public void HttpManagerAndJSONLoaderReachALocalListener()
+	public void HttpManagerReachesALocalListener_IntroFetchesTopicFile()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
@@ -201,13 +201,16 @@ public class WebTests : TestBase
 		HttpManager.Instance.OnHttpResponse += (id, www) => got[id] = www.text;
 		HttpManager.Instance.Get(1, root + "list?os=aos");
 		HttpManager.Instance.Post(2, root + "send", new Dictionary<string, string> { { "id", "7" }, { "name", "a b" } });
-		JSONLoader loader = new GameObject("JSONLoader").AddComponent<JSONLoader>();
-		loader.strJSONUrl = root + "topic";
+		// the intro's JSONLoader copies the topic file from the data folder's web/ into the cache
+		Directory.CreateDirectory(Path.Combine(DataDir, "web"));
+		File.WriteAllText(Path.Combine(DataDir, "web", "firebase_topic_push.json"), "{\"topic\":\"all\"}");
+		UIManager.Instance.changeScene(Scenes.INTRO);
 		string topic = Application.temporaryCachePath + "/topic_push.json";
 
-		Assert.True(until(() => got.Count == 2 && File.Exists(topic)));
+		// frames of no game time: the intro stays until the downloads are done
+		Assert.True(Host.RunUntil(() => got.Count == 2 && File.Exists(topic), 30000, 0f));
 		Assert.Equal("GET /list?os=aos ", got[1]);
 		Assert.Equal("POST /send id=7&name=a+b", got[2]);
-		Assert.Equal("GET /topic ", File.ReadAllText(topic));
+		Assert.Equal("{\"topic\":\"all\"}", File.ReadAllText(topic));
 	}
 }
