@@ -66,11 +66,8 @@ namespace UnityEngine
 
 		public void Call(string methodName, params object[] args) { answer<object>(methodName, args); }
 		public T Call<T>(string methodName, params object[] args) { return answer<T>(methodName, args); }
-		public void CallStatic(string methodName, params object[] args) { answer<object>(methodName, args); }
 		public T CallStatic<T>(string methodName, params object[] args) { return answer<T>(methodName, args); }
-		public T Get<T>(string fieldName) { return answer<T>(fieldName, null); }
 		public T GetStatic<T>(string fieldName) { return answer<T>(fieldName, null); }
-		public void SetStatic<T>(string fieldName, T value) { Log.Add(new AndroidCall(_className, fieldName, new object[] { value })); }
 
 		public void Dispose() { }
 	}

@@ -11,15 +11,10 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView { get; set; } = 60f;
-		public float orthographicSize { get; set; } = 5f;
-		public bool orthographic { get; set; }
 		public static Camera main { get { return FindObjectOfType<Camera>(); } }
 	}
 
-	public class AudioClip : Object
-	{
-		public float length { get { return 0f; } }
-	}
+	public class AudioClip : Object { }
 
 	public class AudioSource : Behaviour
 	{
@@ -30,8 +25,6 @@ namespace UnityEngine
 		public bool mute { get; set; }
 		public bool loop { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
-		public bool playOnAwake { get; set; }
 		public bool isPlaying { get; private set; }
 
 		public void Play()
@@ -40,7 +33,6 @@ namespace UnityEngine
 			if (!mute && clip != null) played.Add(clip);
 		}
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
 		public void PlayOneShot(AudioClip c, float volumeScale)
 		{
@@ -57,13 +49,10 @@ namespace UnityEngine
 
 	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
 
-	public enum TextureFormat { ARGB32 = 5, RGBA32 = 4, RGB24 = 3 }
-
 	public class Texture2D : Texture
 	{
 		public Texture2D() : this(2, 2) { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
 		/// <summary>Reads a PNG or JPEG's size; false (and unchanged) for anything else.</summary>
 		public bool LoadImage(byte[] data)
@@ -93,7 +82,6 @@ namespace UnityEngine
 			}
 			return false;
 		}
-		public void Apply() { }
 	}
 
 	public class Sprite : Object
@@ -122,8 +110,6 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public Material material { get; set; }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public Material[] materials { get; set; } = new Material[0];
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -136,14 +122,11 @@ namespace UnityEngine
 		public List<Vector3> forces { get; } = new List<Vector3>();
 
 		public bool isKinematic { get; set; }
-		public bool useGravity { get; set; } = true;
 		public float mass { get; set; } = 1f;
-		public float drag { get; set; }
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			forces.Add(force);
@@ -155,19 +138,13 @@ namespace UnityEngine
 			Vector3 d = transform.position - explosionPosition;
 			forces.Add(d.normalized * explosionForce);
 		}
-		public void AddForceAtPosition(Vector3 force, Vector3 position) { forces.Add(force); }
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { AddForce(force, mode); }
-		public void AddTorque(Vector3 torque) { angularVelocity += torque; }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-		public void WakeUp() { }
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
-		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 	}
 
 	public class SphereCollider : Collider
@@ -194,8 +171,5 @@ namespace UnityEngine
 		public Collision(GameObject other) { gameObject = other; }
 		public GameObject gameObject { get; private set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public Collider collider { get { return gameObject.GetComponent<Collider>(); } }
-		public Rigidbody rigidbody { get { return gameObject.GetComponent<Rigidbody>(); } }
-		public Vector3 relativeVelocity { get; set; }
 	}
 }

@@ -14,46 +14,36 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.All)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.All)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 	[AttributeUsage(AttributeTargets.All)] public sealed class TextArea : Attribute { public TextArea() { } public TextArea(int minLines, int maxLines) { } }
-	[AttributeUsage(AttributeTargets.All)] public sealed class Header : Attribute { public Header(string header) { } }
 	[AttributeUsage(AttributeTargets.All)] public sealed class Range : Attribute { public Range(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.All)] public sealed class Tooltip : Attribute { public Tooltip(string tooltip) { } }
 
 	public static class Time
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float timeSinceLevelLoad { get; internal set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
 
 		internal static void advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
 			unscaledTime += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 			timeSinceLevelLoad += deltaTime;
-			fixedDeltaTime = deltaTime;
 		}
 
 		internal static void reset()
 		{
-			time = deltaTime = unscaledTime = unscaledDeltaTime = timeSinceLevelLoad = 0f;
-			fixedDeltaTime = 0.02f;
+			time = deltaTime = unscaledTime = timeSinceLevelLoad = 0f;
 			timeScale = 1f;
 			frameCount = 0;
 		}
 	}
 
 	public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
-	public enum SystemLanguage { English = 10, Korean = 23, Unknown = 43 }
 
 	public static class Application
 	{
@@ -63,26 +53,20 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static string version { get; set; } = "1.0.0";
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
 		/// <summary>Set by Quit: the host ends the program.</summary>
 		public static bool quitRequested { get; set; }
-		public static List<string> openedUrls { get; } = new List<string>();
 
 		public static void Quit() { quitRequested = true; }
-		public static void OpenURL(string url) { openedUrls.Add(url); }
 	}
 
 	public enum SleepTimeout { NeverSleep = -1, SystemSetting = -2 }
-	public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3 }
 
 	public static class Screen
 	{
 		public static int width { get; set; } = 720;
 		public static int height { get; set; } = 1280;
 		public static int sleepTimeout { get; set; }
-		public static float dpi { get; set; } = 320f;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
 
 		internal static void reset() { width = 720; height = 1280; sleepTimeout = 0; }
 	}
@@ -128,17 +112,14 @@ namespace UnityEngine
 	public static class Input
 	{
 		private static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
-		private static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
 		private static readonly bool[] _mouse = new bool[3];
 		private static readonly bool[] _mouseDown = new bool[3];
 		private static readonly bool[] _mouseUp = new bool[3];
 		private static readonly List<Touch> _touches = new List<Touch>();
 
 		public static Vector3 mousePosition { get; set; }
-		public static bool multiTouchEnabled { get; set; }
 		public static int touchCount { get { return _touches.Count; } }
 		public static Touch[] touches { get { return _touches.ToArray(); } }
-		public static Touch GetTouch(int index) { return _touches[index]; }
 
 		/// <summary>Host: the key goes down during the next frame.</summary>
 		public static void PressKey(KeyCode key) { _down.Add(key); }
@@ -152,12 +133,7 @@ namespace UnityEngine
 			else _mouseUp[button] = true;
 		}
 
-		/// <summary>Host: a touch seen during the next frame.</summary>
-		public static void AddTouch(Touch touch) { _touches.Add(touch); }
-
 		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetKey(KeyCode key) { return _down.Contains(key) || _held.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return _mouseDown[button]; }
 		public static bool GetMouseButtonUp(int button) { return _mouseUp[button]; }
 		public static bool GetMouseButton(int button) { return _mouse[button]; }
@@ -172,7 +148,6 @@ namespace UnityEngine
 		internal static void reset()
 		{
 			endFrame();
-			_held.Clear();
 			for (int i = 0; i < 3; i++) _mouse[i] = false;
 			mousePosition = Vector3.zero;
 		}
@@ -203,26 +178,17 @@ namespace UnityEngine
 		private static void put(string key, object value) { values[key] = JsonSerializer.SerializeToElement(value); }
 
 		public static void SetInt(string key, int value) { put(key, value); }
-		public static void SetFloat(string key, float value) { put(key, value); }
 		public static void SetString(string key, string value) { put(key, value); }
 		public static int GetInt(string key, int defaultValue = 0)
 		{
 			JsonElement e;
 			return values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : defaultValue;
 		}
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			JsonElement e;
-			return values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
-		}
 		public static string GetString(string key, string defaultValue = "")
 		{
 			JsonElement e;
 			return values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
 		}
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); }
-		public static void DeleteAll() { values.Clear(); }
 		public static void Save() { File.WriteAllText(_path ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonSerializer.Serialize(values)); }
 
 		internal static void reset() { _values = null; _path = null; }
@@ -283,8 +249,6 @@ namespace UnityEngine
 			foreach (Object o in Host.Find(typeof(T), true)) list.Add((T)o);
 			return list.ToArray();
 		}
-
-		public static void UnloadUnusedAssets() { }
 	}
 
 	public struct LayerMask
@@ -300,13 +264,6 @@ namespace UnityEngine
 		public int value { get; set; }
 
 		public static int NameToLayer(string layerName) { return Array.IndexOf(_names, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? _names[layer] ?? "" : ""; }
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-			return mask;
-		}
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 	}
@@ -320,7 +277,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : System.Collections.IEnumerator
 	{
@@ -335,19 +291,5 @@ namespace UnityEngine
 		public float waitTime { get; set; }
 		public WaitForSecondsRealtime(float time) { waitTime = time; }
 		public override bool keepWaiting { get { return false; } }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		private readonly Func<bool> _predicate;
-		public WaitUntil(Func<bool> predicate) { _predicate = predicate; }
-		public override bool keepWaiting { get { return !_predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		private readonly Func<bool> _predicate;
-		public WaitWhile(Func<bool> predicate) { _predicate = predicate; }
-		public override bool keepWaiting { get { return _predicate(); } }
 	}
 }

@@ -371,7 +371,6 @@ namespace UnityEngine
 			GameObject dst = new GameObject(src.name);
 			dst._activeSelf = src._activeSelf;
 			dst.layer = src.layer;
-			dst.tag = src.tag;
 			map[src] = dst;
 			map[src.transform] = dst.transform;
 			copyTransform(src.transform, dst.transform);
@@ -406,8 +405,6 @@ namespace UnityEngine
 			{
 				rd.sizeDelta = rs.sizeDelta;
 				rd.pivot = rs.pivot;
-				rd.anchorMin = rs.anchorMin;
-				rd.anchorMax = rs.anchorMax;
 			}
 		}
 

@@ -11,8 +11,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, DontSave = 52 }
-	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 	public enum Space { World = 0, Self = 1 }
 
 	public class Object
@@ -24,9 +22,6 @@ namespace UnityEngine
 		private string _name = "";
 
 		public virtual string name { get { return _name; } set { _name = value; } }
-		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID() { return _id; }
 
 		internal Object cloneAsset() { return (Object)MemberwiseClone(); }
 
@@ -45,20 +40,9 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Host.Instantiate(original, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Host.Instantiate(original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Host.Instantiate(original, parent); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T clone = (T)Host.Instantiate(original, null);
-			Transform t = clone is GameObject ? ((GameObject)(object)clone).transform : clone is Component ? ((Component)(object)clone).transform : null;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return clone;
-		}
-		public static Object Instantiate(Object original) { return Host.Instantiate(original, null); }
 
 		public static void Destroy(Object obj) { Host.Destroy(obj, false); }
-		public static void Destroy(Object obj, float t) { Host.Destroy(obj, false); }
 		public static void DestroyImmediate(Object obj) { Host.Destroy(obj, true); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Host.Destroy(obj, true); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -69,11 +53,6 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object
 		{
 			foreach (Object o in Host.Find(typeof(T), false)) return (T)o;
-			return null;
-		}
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach (Object o in Host.Find(type, false)) return o;
 			return null;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object
@@ -100,21 +79,15 @@ namespace UnityEngine
 			_components.Add(_transform);
 			Host.Register(this);
 		}
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 
 		public Transform transform { get { return _transform; } }
 		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
-		public string tag { get; set; } = "Untagged";
 		public bool activeSelf { get { return _activeSelf; } }
 		public bool activeInHierarchy
 		{
 			get { return _activeSelf && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); }
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value) { Host.SetActive(this, value); }
 
@@ -127,16 +100,9 @@ namespace UnityEngine
 			foreach (Component c in _components) if (!c._destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public T[] GetComponents<T>()
+		public T GetComponentInChildren<T>()
 		{
-			List<T> list = new List<T>();
-			foreach (Component c in _components) if (!c._destroyed && c is T) list.Add((T)(object)c);
-			return list.ToArray();
-		}
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
+			T[] all = GetComponentsInChildren<T>(false);
 			return all.Length > 0 ? all[0] : default(T);
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -152,19 +118,7 @@ namespace UnityEngine
 			foreach (Component c in go._components) if (!c._destroyed && c is T) list.Add((T)(object)c);
 			foreach (Transform child in go.transform._children.ToArray()) collect(child.gameObject, includeInactive, list);
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = _transform; t != null; t = t.parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		public void SendMessage(string methodName, object value)
 		{
 			foreach (Component c in _components.ToArray())
 			{
@@ -187,23 +141,16 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
+		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform _parent;
 		internal readonly List<Transform> _children = new List<Transform>();
@@ -220,22 +167,6 @@ namespace UnityEngine
 		public Transform root { get { Transform t = this; while (t._parent != null) t = t._parent; return t; } }
 		public int childCount { get { return _children.Count; } }
 		public Transform GetChild(int index) { return _children[index]; }
-		public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
-		public Transform Find(string n)
-		{
-			foreach (Transform c in _children) if (c.name == n) return c;
-			return null;
-		}
-		public int GetSiblingIndex() { return _parent == null ? 0 : _parent._children.IndexOf(this); }
-		public void SetSiblingIndex(int index)
-		{
-			if (_parent == null) return;
-			_parent._children.Remove(this);
-			_parent._children.Insert(Math.Max(0, Math.Min(index, _parent._children.Count)), this);
-		}
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -293,7 +224,6 @@ namespace UnityEngine
 			get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
 		}
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p)
@@ -309,11 +239,7 @@ namespace UnityEngine
 		}
 		private static float div(float a, float b) { return b == 0f ? 0f : a / b; }
 
-		public void Translate(Vector3 d) { Translate(d, Space.Self); }
-		public void Translate(Vector3 d, Space space) { position += space == Space.Self ? rotation * d : d; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
 		public void Rotate(Vector3 eulers, Space space)
 		{
 			Vector3? keep = _localEuler;
@@ -331,8 +257,6 @@ namespace UnityEngine
 				}
 			}
 		}
-		public void Rotate(Vector3 axis, float angle) { localRotation = _localRotation * Quaternion.AngleAxis(angle, axis); }
-		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
 	}
 
@@ -345,10 +269,7 @@ namespace UnityEngine
 		}
 		public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 offsetMin { get; set; }
-		public Vector2 offsetMax { get; set; }
 		public Rect rect
 		{
 			get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); }
@@ -397,11 +318,9 @@ namespace UnityEngine
 		internal readonly List<Coroutine> _coroutines = new List<Coroutine>();
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			MethodInfo m = Host.FindMethod(GetType(), methodName);
-			IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
+			IEnumerator routine = (IEnumerator)Host.FindMethod(GetType(), methodName).Invoke(this, null);
 			return Host.StartCoroutine(this, routine, methodName);
 		}
 		public void StopCoroutine(string methodName)
@@ -409,43 +328,10 @@ namespace UnityEngine
 			foreach (Coroutine c in _coroutines) if (c._methodName == methodName) c._done = true;
 			_coroutines.RemoveAll(c => c._done);
 		}
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine == null) return;
-			routine._done = true;
-			_coroutines.Remove(routine);
-		}
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in _coroutines) if (c._stack.Count > 0 && c._stack.ToArray()[c._stack.Count - 1] == routine) c._done = true;
-			_coroutines.RemoveAll(c => c._done);
-		}
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in _coroutines) c._done = true;
 			_coroutines.Clear();
 		}
-
-		public void Invoke(string methodName, float time)
-		{
-			Host.StartCoroutine(this, invokeLater(methodName, time, -1f), "\u0001invoke");
-		}
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Host.StartCoroutine(this, invokeLater(methodName, time, repeatRate), "\u0001invoke");
-		}
-		public void CancelInvoke() { _coroutines.RemoveAll(c => { bool inv = c._methodName == "\u0001invoke"; if (inv) c._done = true; return inv; }); }
-		private IEnumerator invokeLater(string methodName, float time, float repeatRate)
-		{
-			yield return new WaitForSeconds(time);
-			while (true)
-			{
-				Host.FindMethod(GetType(), methodName).Invoke(this, null);
-				if (repeatRate < 0f) yield break;
-				yield return new WaitForSeconds(repeatRate);
-			}
-		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -1,7 +1,7 @@
 /*
- * Stand-in for the Unity engine's UI, event, scene and social modules: Text, Image, Button and
- * RawImage that hold what they show, the pointer event interfaces, SceneManager (scenes are built
- * by the host when sceneLoaded is raised), and UnityEvent.
+ * Stand-in for the Unity engine's UI, event, scene and social modules: Text, Image and Button that
+ * hold what they show, the pointer event interfaces, SceneManager (scenes are built by the host
+ * when sceneLoaded is raised), and UnityEvent. The social module holds nothing the game calls.
  */
 using System;
 using System.Collections.Generic;
@@ -16,8 +16,6 @@ namespace UnityEngine.Events
 	{
 		private readonly List<UnityAction> _listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { _listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { _listeners.Remove(call); }
-		public void RemoveAllListeners() { _listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction a in _listeners.ToArray()) a(); }
 	}
 }
@@ -28,14 +26,10 @@ namespace UnityEngine.UI
 	{
 		public Color color { get; set; } = Color.white;
 		public Material material { get; set; }
-		public bool raycastTarget { get; set; } = true;
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
 		public virtual Texture mainTexture { get { return null; } }
 		public void SetNativeSize() { }
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { Color c = color; c.a = alpha; color = c; }
 	}
-
-	public enum TextAnchor { UpperLeft = 0, MiddleCenter = 4 }
 
 	public class Text : Graphic
 	{
@@ -43,8 +37,6 @@ namespace UnityEngine.UI
 
 		public string text { get { return _text; } set { _text = value ?? ""; } }
 		public int fontSize { get; set; } = 14;
-		public Font font { get; set; }
-		public TextAnchor alignment { get; set; }
 
 		// No layout engine: a line is fontSize high and a character half as wide.
 		public float preferredWidth
@@ -61,25 +53,14 @@ namespace UnityEngine.UI
 
 	public class Image : Graphic
 	{
-		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
 
 		public Sprite sprite { get; set; }
-		public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
-		public Type type { get; set; }
-		public float fillAmount { get; set; } = 1f;
 		public override Texture mainTexture { get { return sprite == null ? null : sprite.texture; } }
-	}
-
-	public class RawImage : Graphic
-	{
-		public Texture texture { get; set; }
-		public override Texture mainTexture { get { return texture; } }
 	}
 
 	public class Selectable : Behaviour
 	{
 		public bool interactable { get; set; } = true;
-		public Graphic targetGraphic { get; set; }
 	}
 
 	public class Button : Selectable
@@ -87,34 +68,19 @@ namespace UnityEngine.UI
 		public class ButtonClickedEvent : Events.UnityEvent { }
 		public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 	}
-
-	public class ScrollRect : Behaviour
-	{
-		public RectTransform content { get; set; }
-		public Vector2 normalizedPosition { get; set; }
-		public float verticalNormalizedPosition { get; set; } = 1f;
-		public float horizontalNormalizedPosition { get; set; }
-	}
 }
 
 namespace UnityEngine.EventSystems
 {
-	public class BaseEventData { }
-
-	public class PointerEventData : BaseEventData
+	public class PointerEventData
 	{
-		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
-		public Vector2 pressPosition { get; set; }
 	}
 
 	public interface IEventSystemHandler { }
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 }
 
 namespace UnityEngine.SceneManagement
@@ -125,7 +91,6 @@ namespace UnityEngine.SceneManagement
 	{
 		internal Scene(string name) { this.name = name; }
 		public string name { get; private set; }
-		public bool IsValid() { return !string.IsNullOrEmpty(name); }
 	}
 
 	/// <summary>LoadScene swaps the scene at the end of the frame, then raises sceneLoaded for the host to build it.</summary>
@@ -137,7 +102,6 @@ namespace UnityEngine.SceneManagement
 
 		public static Scene GetActiveScene() { return _active; }
 		public static void LoadScene(string sceneName) { Host._pendingScene = sceneName; }
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { Host._pendingScene = sceneName; }
 
 		internal static void raiseLoaded(Scene scene)
 		{
@@ -148,9 +112,5 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface ILocalUser
-	{
-		string userName { get; }
-		bool authenticated { get; }
-	}
+	internal static class Social { }
 }

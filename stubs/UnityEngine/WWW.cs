@@ -16,12 +16,6 @@ namespace UnityEngine
 		internal readonly List<KeyValuePair<string, string>> _fields = new List<KeyValuePair<string, string>>();
 
 		public void AddField(string fieldName, string value) { _fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-
-		public byte[] data
-		{
-			get { return new FormUrlEncodedContent(_fields).ReadAsByteArrayAsync().Result; }
-		}
 	}
 
 	public class WWW : CustomYieldInstruction, IDisposable
@@ -41,7 +35,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public bool isDone { get { return _task.IsCompleted; } }
 		public override bool keepWaiting { get { return !isDone; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { _task.Wait(); return _error; } }
 		public byte[] bytes { get { _task.Wait(); return _bytes; } }
 		public int size { get { return bytes.Length; } }
@@ -52,10 +45,6 @@ namespace UnityEngine
 				string s = System.Text.Encoding.UTF8.GetString(bytes);
 				return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
 			}
-		}
-		public Texture2D texture
-		{
-			get { Texture2D t = new Texture2D(2, 2); t.LoadImage(bytes); return t; }
 		}
 
 		private void fetch(WWWForm form)
