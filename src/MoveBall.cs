@@ -72,10 +72,11 @@ public class MoveBall : MonoBehaviour
 		// </위로 밀지 않았으면 투구 아님>
 
 		// <스와이프 높이의 가운데에 가장 가까운 점>
+		float middleY = ( start.y + end.y ) * 0.5f;
 		Vector2 middle = start;
 		for( int i = 1; i < _touches.Count; ++i )
 		{
-			if( Mathf.Abs( _touches[ i ].y - ( start.y + end.y ) * 0.5f ) < Mathf.Abs( middle.y - ( start.y + end.y ) * 0.5f ) )
+			if( Mathf.Abs( _touches[ i ].y - middleY ) < Mathf.Abs( middle.y - middleY ) )
 			{
 				middle = _touches[ i ];
 			}

@@ -115,11 +115,11 @@ namespace UnityEngine
 		private static readonly bool[] _mouse = new bool[3];
 		private static readonly bool[] _mouseDown = new bool[3];
 		private static readonly bool[] _mouseUp = new bool[3];
-		private static readonly List<Touch> _touches = new List<Touch>();
 
 		public static Vector3 mousePosition { get; set; }
-		public static int touchCount { get { return _touches.Count; } }
-		public static Touch[] touches { get { return _touches.ToArray(); } }
+		// No touch screen: the host's pointer is the mouse.
+		public static int touchCount { get { return 0; } }
+		public static Touch[] touches { get { return new Touch[0]; } }
 
 		/// <summary>Host: the key goes down during the next frame.</summary>
 		public static void PressKey(KeyCode key) { _down.Add(key); }
@@ -141,7 +141,6 @@ namespace UnityEngine
 		internal static void endFrame()
 		{
 			_down.Clear();
-			_touches.Clear();
 			for (int i = 0; i < 3; i++) _mouseDown[i] = _mouseUp[i] = false;
 		}
 

@@ -11,8 +11,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum Space { World = 0, Self = 1 }
-
 	public class Object
 	{
 		private static int _nextId = 1;
@@ -239,14 +237,12 @@ namespace UnityEngine
 		}
 		private static float div(float a, float b) { return b == 0f ? 0f : a / b; }
 
-		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-		public void Rotate(Vector3 eulers, Space space)
+		public void Rotate(Vector3 eulers)
 		{
 			Vector3? keep = _localEuler;
-			if (space == Space.Self) localRotation = _localRotation * Quaternion.Euler(eulers);
-			else rotation = Quaternion.Euler(eulers) * rotation;
+			localRotation = _localRotation * Quaternion.Euler(eulers);
 			// A turn about one axis of a rotation about that axis alone keeps the Euler angles readable.
-			if (keep.HasValue && space == Space.Self)
+			if (keep.HasValue)
 			{
 				Vector3 k = keep.Value;
 				if ((eulers.y == 0f && eulers.z == 0f && k.y == 0f && k.z == 0f) ||
