@@ -36,7 +36,6 @@ public class CrossManager : MonoBehaviour
                 {
                     GameObject obj = new GameObject("CrossManager");
                     _instance = obj.AddComponent<CrossManager>();
-                    _instance.init();
                 }
             }
             return _instance;
@@ -322,7 +321,10 @@ public class CrossManager : MonoBehaviour
     void OnHttpResponse(int kind, WWW www)
     {
         if(www.error != null)
+		{
 			Debug.LogError("[Error] " + www.error);
+			return;
+		}
 
         if(kind == 0)
         {
@@ -349,7 +351,7 @@ public class CrossManager : MonoBehaviour
 
 		string[] s_array = s_denyappid.Split('|');
 
-		if(!s_denyappid.Equals("empty") || !string.IsNullOrEmpty(s_denyappid))
+		if(!s_denyappid.Equals("empty") && !string.IsNullOrEmpty(s_denyappid))
 		{
 			for(int i = 0 ; i < s_array.Length ; ++ i)
 			{
@@ -516,6 +518,7 @@ public class CrossManager : MonoBehaviour
 		
 		if(www.size == 0)
 		{
+			www.Dispose();
 			yield break;
 		}
 
@@ -735,7 +738,7 @@ public class CrossManager : MonoBehaviour
 				cross_toast(strMsg);
 			} 
 		}
-		else if(getNotiRegEnd() && str.Equals(getNotiOnLang()))
+		else if(getNotiRegEnd() && !str.Equals(getNotiOnLang()))
 		{
 			//지역변경
 			setNotiOnLang(str);

@@ -43,6 +43,9 @@ public class CrossPopup : UIScreen
 				{
 					if(false == Utils.loadTextureFromFile(ref _imgButton, str_fullpath))
 					{
+						CrossManager.Instance.setCrossIndex(cross_index + 1);
+						if( cross_index + 1 >= cross_cnt )
+							CrossManager.Instance.setCrossOn(false);
 						return false;
 					}
 					_imgButton.SetNativeSize();

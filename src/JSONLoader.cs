@@ -22,7 +22,7 @@ public class JSONLoader : MonoBehaviour
         WWW www = new WWW(strJSONUrl); 
         yield return www;
 
-        if( www.size == 0)
+        if( www.size == 0 || www.error != null)
         {
             StopCoroutine("JSON_Download");    
         }

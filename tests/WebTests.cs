@@ -60,6 +60,7 @@ public class WebTests : TestBase
 	public void NativeCrossSetKeepsThePackagesAllowedHereAndCachesTheirImages()
 	{
 		CrossManager cross = korea();
+		Assert.Equal(1, cross.getPlayCnt());   // one launch, one count
 		cross.gameObject.SendMessage("NativeCrossSet", "aos|png|hd|0|com.me|" + crossList(99, 99) + "|0");
 
 		Assert.True(until(() => cross.getCrossCnt() == 2 && File.Exists(cached("e.png"))));
