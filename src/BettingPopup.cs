@@ -56,9 +56,9 @@ public class BettingPopup : UIScreen {
 
 	public void setEnableButtons(bool isEnable) {
 		if(isEnable == false) {
-			// Each lock starts its own ten-second timer, measured in scaled time, and earlier
-			// timers keep running.
-			StartCoroutine(autoRestoreBtn());	
+			// Each lock starts the ten-second timer afresh, measured in scaled time.
+			StopCoroutine("autoRestoreBtn");
+			StartCoroutine("autoRestoreBtn");	
 		}
 
 		for(int i = 0; i < _btnList.Length; i++) {

@@ -228,7 +228,9 @@ public class ItemBox : MonoBehaviour {
                 _imgIcon.sprite = _sprIconOff;
             }
             else {
-                _button.interactable = true;
+                if(_imgIcon.sprite == _sprIconOff) {
+                    _button.interactable = true;
+                }
                 _imgIcon.sprite = _sprIconOn;
             }
         }

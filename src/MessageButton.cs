@@ -16,6 +16,9 @@ public class MessageButton : MonoBehaviour {
         if(Time.time >= _lastMessagingTime + 10f) {
             GetComponent<Button>().interactable = true;
         }
+        else {
+            StartCoroutine(reactiveButton());
+        }
 	}
 
     public void OnClick() {
@@ -26,7 +29,7 @@ public class MessageButton : MonoBehaviour {
     }
 
     private IEnumerator reactiveButton() {
-        yield return new WaitForSeconds(10f);
+        yield return new WaitForSeconds(_lastMessagingTime + 10f - Time.time);
         GetComponent<Button>().interactable = true;
     }
 }

@@ -58,7 +58,7 @@ public class MessageManager : MonoBehaviour {
             createMessageBox(GameManager.Instance._multiMessage.Dequeue(), false);
         }
 
-        if(_enabledMessageBox.Count <= 0) return;
+        if(_enabledMessageBox.Count <= 0 && _createdMessage == 0) return;
 
         float yPos = _content.anchoredPosition.y;
 

@@ -65,19 +65,16 @@ void OnEnable()
 
     if(GameManager.Instance.isWin == 0)
         {
-        SoundManager.PlaySound(_soundDraw, 1f);
             _resultText.text = "DRAW";
             _resultText.color = _drawTextColor;
         }
     else if (GameManager.Instance.isWin == 1)
         {
-        SoundManager.PlaySound(_soundWin, 1f);
             _resultText.text = "WIN";
             _resultText.color = _winTextColor;
         }
     else
         {
-        SoundManager.PlaySound(_soundLose, 1f);
             _resultText.text = "LOSE";
             _resultText.color = _loseTextColor;
         }
