@@ -1,5 +1,5 @@
 /*
- * Each time it is shown, stores today as a day count (year times 365 plus day of year) and adds
+ * Each time it is shown, stores today as a day key (year times 366 plus day of year) and adds
  * one diamond.
  */
 using UnityEngine;
@@ -9,7 +9,7 @@ public class AttendancePopup : UIScreen {
 
 	void OnEnable() {
 		DateTime now		= DateTime.Today;
-		int nowToDays	= now.Year * 365 + now.DayOfYear;
+		int nowToDays	= now.Year * 366 + now.DayOfYear;
 		PlayerInfo.Instance.attendanceDay = nowToDays;
 		PlayerInfo.Instance.Diamond += 1;
 	}

@@ -134,9 +134,15 @@ public class ChoicePopup : UIScreen {
 				path = string.Format("{0}{1}", Application.persistentDataPath, "/temp_stage.dat");
 				FileStream fsStage = new FileStream(path, FileMode.Open);
 				BinaryReader brStage = new BinaryReader(fsStage);
-				int lenStage = brStage.ReadInt32();
-				byte[] sourceStage = brStage.ReadBytes(lenStage);
-				long checkSumStage = brStage.ReadInt64();
+				byte[] sourceStage = new byte[0];
+				long checkSumStage = -1;
+				try {
+					int lenStage = brStage.ReadInt32();
+					sourceStage = brStage.ReadBytes(lenStage);
+					checkSumStage = brStage.ReadInt64();
+				} catch(System.Exception) {
+					// a truncated file fails the checksum below
+				}
 				brStage.Close();
 				fsStage.Close();
 

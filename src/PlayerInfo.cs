@@ -817,39 +817,49 @@ public class PlayerInfo : MonoBehaviour {
         int star = totalStar;
         if(star >= 600 && !achi_star_600) {
             Adapter.Instance.send(MESSAGE.ACHI_UNLOCK,"YOUR_ACHIEVEMENT_ID_STAR_600");
+            achi_star_600 = true;
         }
         if(star >= 900 && !achi_star_900) {
             Adapter.Instance.send(MESSAGE.ACHI_UNLOCK,"YOUR_ACHIEVEMENT_ID_STAR_900");
+            achi_star_900 = true;
         }
         if(star >= 1200 && !achi_star_1200) {
             Adapter.Instance.send(MESSAGE.ACHI_UNLOCK,"YOUR_ACHIEVEMENT_ID_STAR_1200");
+            achi_star_1200 = true;
         }
 
         if(Gold >= 100000000 && !achi_chip_100m) {
             Adapter.Instance.send(MESSAGE.ACHI_UNLOCK,"YOUR_ACHIEVEMENT_ID_CHIP_100M");
+            achi_chip_100m = true;
         }
         if(Gold >= 5000000000 && !achi_chip_5b) {
             Adapter.Instance.send(MESSAGE.ACHI_UNLOCK,"YOUR_ACHIEVEMENT_ID_CHIP_5B");
+            achi_chip_5b = true;
         }
 
         if(win >= 500 && !achi_win_500) {
             Adapter.Instance.send(MESSAGE.ACHI_UNLOCK,"YOUR_ACHIEVEMENT_ID_WIN_500");
+            achi_win_500 = true;
         }
         if(lose >= 100 && !achi_lose_100) {
             Adapter.Instance.send(MESSAGE.ACHI_UNLOCK,"YOUR_ACHIEVEMENT_ID_LOSE_100");
+            achi_lose_100 = true;
         }
 
         step = multiStrikeCount + stageStrikeCount;
         if(!achi_strike_1000) {
             Adapter.Instance.send(MESSAGE.ACHI_STEP,"YOUR_ACHIEVEMENT_ID_STRIKE_1000",step);
+            achi_strike_1000 = step >= 1000;
         }
         step = multiSpareCount + stageSpareCount;
         if(!achi_spare_1000) {
             Adapter.Instance.send(MESSAGE.ACHI_STEP,"YOUR_ACHIEVEMENT_ID_SPARE_1000",step);
+            achi_spare_1000 = step >= 1000;
         }
         step = multiPerfectCount + stagePerfectCount;
         if(!achi_perfect_1000) {
             Adapter.Instance.send(MESSAGE.ACHI_STEP,"YOUR_ACHIEVEMENT_ID_PERFECT_1000",step);
+            achi_perfect_1000 = step >= 1000;
         }
     }
 
@@ -917,21 +927,25 @@ public class PlayerInfo : MonoBehaviour {
 		FileStream fs = new FileStream (filePath, FileMode.Open);
 		BinaryReader reader = new BinaryReader (fs);
 
-		int fileLength = reader.ReadInt32 ();
-		buffer = reader.ReadBytes (fileLength);
-		long sum = reader.ReadInt64 ();
+		try {
+			int fileLength = reader.ReadInt32 ();
+			buffer = reader.ReadBytes (fileLength);
+			long sum = reader.ReadInt64 ();
 
-		long checkSum = 0;
-		for (long i = 0; i < fileLength; ++i)
-			checkSum += buffer [i];
+			long checkSum = 0;
+			for (long i = 0; i < fileLength; ++i)
+				checkSum += buffer [i];
 
-        if (!sum.Equals (checkSum)) {
-            reader.Close ();
-            fs.Close ();
-            return;
-        } else {
-            jsonParse (Encoding.UTF8.GetString (buffer));
-        }
+            if (!sum.Equals (checkSum)) {
+                reader.Close ();
+                fs.Close ();
+                return;
+            } else {
+                jsonParse (Encoding.UTF8.GetString (buffer));
+            }
+		} catch (System.Exception) {
+			// a truncated or unreadable file is left unread, as one whose checksum fails
+		}
 		
 		reader.Close ();
 		fs.Close ();

@@ -98,11 +98,11 @@ public class UIMain : UIScreen
             }
         }
 
-        // The day key is Year*365 plus DayOfYear; for example, 2 February of year 2000 gives
-        // 730000+33 = 730033. The attendance popup appears whenever the stored attendanceDay is
+        // The day key is Year*366 plus DayOfYear; for example, 2 February of year 2000 gives
+        // 732000+33 = 732033. The attendance popup appears whenever the stored attendanceDay is
         // below today's key.
         DateTime d = DateTime.Today;
-        int cDay = d.Year * 365 + d.DayOfYear;
+        int cDay = d.Year * 366 + d.DayOfYear;
         if(PlayerInfo.Instance.attendanceDay < cDay)
         {
             UIManager.Instance.showPopup("AttendancePopup");

@@ -13,7 +13,7 @@ using Xunit;
 
 public class UiTests : TestBase
 {
-	private static int Today => DateTime.Today.Year * 365 + DateTime.Today.DayOfYear;
+	private static int Today => DateTime.Today.Year * 366 + DateTime.Today.DayOfYear;
 
 	private static string scene => SceneManager.GetActiveScene().name;
 
