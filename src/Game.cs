@@ -806,10 +806,6 @@ public class Game : MonoBehaviour {
 		{
 			turnOver();
 		}
-		else
-		{
-			AIStart();
-		}
 		// </보너스 스테이지일 경우 항상 턴 오버>
 
 		// <플레이어별 구슬 교체>
@@ -1138,6 +1134,14 @@ public class Game : MonoBehaviour {
 		{
 			if( scores[ scores.Count - 1 ].pinCount == 0 )
 			{
+				if( currentPlayer == 1 )
+				{
+					_myStrikeChains = 0;
+				}
+				else
+				{
+					_enemyStrikeChains = 0;
+				}
 				_lastSplitState = SPLIT_TYPE.GUTTER;
 				return;
 			}

@@ -147,7 +147,7 @@ public class Pin : MonoBehaviour
 		{
 			angularVelocity.x = 90;
 		}
-		else if ((transform.position.x - ballPosition.x) < 0.5f)
+		else if ((transform.position.x - ballPosition.x) < -0.5f)
 		{
 			angularVelocity.x = -90;
 		}

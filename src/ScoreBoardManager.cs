@@ -36,6 +36,7 @@ public class ScoreBoardManager : MonoBehaviour
             Destroy(_frameBoxList[i].gameObject);
         }
         _frameBoxList.Clear();
+        _positionX = 0;
 
         for (int i = 0; i < Game.Instance.defaultMaxFrame; i++)
         {

@@ -49,6 +49,10 @@ public class IngameUiTests : TestBase
 		Game game = start(GameManager.GameModeType.OFFLINE);
 		ScoreBoardManager board1 = ui<ScoreBoardManager>("_scoreBoard1"), board2 = ui<ScoreBoardManager>("_scoreBoard2");
 		Func<ScoreBoardManager, List<FrameScoreBox>> boxes = b => Host.Get<List<FrameScoreBox>>(b, "_frameBoxList");
+		// a second reset lays the boxes out again from the start
+		float width = Host.Get<RectTransform>(board1, "_content").sizeDelta.x;
+		game.ingameUI.reset();
+		Assert.Equal(width, Host.Get<RectTransform>(board1, "_content").sizeDelta.x);
 
 		game.myBonusScore = 2;
 		game.ingameUI.setScore(1, scores(4, 0, 10, 4, 1, 10, 4, 2, 10));
