@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using UnityEngine;
 
 public class MapTools : MonoBehaviour
@@ -117,12 +118,12 @@ public class MapTools : MonoBehaviour
             }
 
             frameData = string.Format("{0}|{1}", frameData, obstacles[i]._action.ToString());
-            frameData = string.Format("{0}|{1}", frameData, obstacles[i].transform.localPosition.ToString());
-            frameData = string.Format("{0}|{1}", frameData, obstacles[i].obstacleRotation.ToString());
-            frameData = string.Format("{0}|{1}", frameData, obstacles[i].obstacleScale.ToString());
-            frameData = string.Format("{0}|{1}", frameData, obstacles[i].getTargetPosition().ToString());
-            frameData = string.Format("{0}|{1}", frameData, obstacles[i].getExtraValue().ToString());
-            frameData = string.Format("{0}|{1}", frameData, obstacles[i].getStopTime().ToString());
+            frameData = string.Format("{0}|{1}", frameData, obstacles[i].transform.localPosition.ToString("R"));
+            frameData = string.Format("{0}|{1}", frameData, obstacles[i].obstacleRotation.ToString("R"));
+            frameData = string.Format("{0}|{1}", frameData, obstacles[i].obstacleScale.ToString("R"));
+            frameData = string.Format("{0}|{1}", frameData, obstacles[i].getTargetPosition().ToString("R"));
+            frameData = string.Format("{0}|{1}", frameData, obstacles[i].getExtraValue().ToString(CultureInfo.InvariantCulture));
+            frameData = string.Format("{0}|{1}", frameData, obstacles[i].getStopTime().ToString(CultureInfo.InvariantCulture));
         }
 
         string path = string.Empty;
@@ -338,8 +339,8 @@ public class MapTools : MonoBehaviour
                 rotation = Vector3Parsing(frameDataArr[i + 3]);
                 scale = Vector3Parsing(frameDataArr[i + 4]);
                 targetPosition = Vector3Parsing(frameDataArr[i + 5]);
-                actionTime = float.Parse(frameDataArr[i + 6]);
-                stopTime = float.Parse(frameDataArr[i + 7]);
+                actionTime = float.Parse(frameDataArr[i + 6], CultureInfo.InvariantCulture);
+                stopTime = float.Parse(frameDataArr[i + 7], CultureInfo.InvariantCulture);
 
                 createObstacle(type, actionType, position, rotation, scale, targetPosition, actionTime, stopTime);
             }
@@ -376,9 +377,9 @@ public class MapTools : MonoBehaviour
         string removeData = parseData.Substring(1, parseData.Length - 2);
         string[] splitData = removeData.Split(',');
 
-        float x = float.Parse(splitData[0]);
-        float y = float.Parse(splitData[1]);
-        float z = float.Parse(splitData[2]);
+        float x = float.Parse(splitData[0], CultureInfo.InvariantCulture);
+        float y = float.Parse(splitData[1], CultureInfo.InvariantCulture);
+        float z = float.Parse(splitData[2], CultureInfo.InvariantCulture);
         
         return new Vector3(x, y, z);
     }
@@ -455,7 +456,7 @@ public class MapTools : MonoBehaviour
                     continue;
                 }
 
-                if (j == 2)
+                if (string.IsNullOrEmpty(mapData))
                 {
                     mapData = string.Format("{0}", tmp[j]);
                 }
@@ -470,9 +471,9 @@ public class MapTools : MonoBehaviour
                 mapData = string.Format("{0}|({1}, {2}, {3})", mapData, tmp[j + 8], tmp[j + 9], tmp[j + 10]);
 
                 Vector3 target = Vector3.zero;
-                target.x = float.Parse(tmp[j + 2]) + float.Parse(tmp[j + 11]);
-                target.y = float.Parse(tmp[j + 3]) + float.Parse(tmp[j + 12]);
-                target.z = float.Parse(tmp[j + 4]) + float.Parse(tmp[j + 13]) + 60;
+                target.x = float.Parse(tmp[j + 2], CultureInfo.InvariantCulture) + float.Parse(tmp[j + 11], CultureInfo.InvariantCulture);
+                target.y = float.Parse(tmp[j + 3], CultureInfo.InvariantCulture) + float.Parse(tmp[j + 12], CultureInfo.InvariantCulture);
+                target.z = float.Parse(tmp[j + 4], CultureInfo.InvariantCulture) + float.Parse(tmp[j + 13], CultureInfo.InvariantCulture) + 60;
                 mapData = string.Format("{0}|{1}", mapData, target.ToString());
 
                 mapData = string.Format("{0}|{1}", mapData, tmp[j + 14]);
@@ -627,8 +628,8 @@ public class MapTools : MonoBehaviour
         mapData = string.Format("{0}|{1}", mapData, ob.transform.localEulerAngles.ToString());
         mapData = string.Format("{0}|{1}", mapData, ob.transform.localScale.ToString());
         mapData = string.Format("{0}|{1}", mapData, (ob.getTargetPosition() + getObstablePosition(index, position) + new Vector3(0, 0, 60)).ToString());
-        mapData = string.Format("{0}|{1}", mapData, ob.getExtraValue().ToString());
-        mapData = string.Format("{0}|{1}", mapData, ob.getStopTime().ToString());
+        mapData = string.Format("{0}|{1}", mapData, ob.getExtraValue().ToString(CultureInfo.InvariantCulture));
+        mapData = string.Format("{0}|{1}", mapData, ob.getStopTime().ToString(CultureInfo.InvariantCulture));
 
         return mapData;
     }
@@ -645,11 +646,11 @@ public class MapTools : MonoBehaviour
         float xTmp = 0.0f;
         float zTmp = 0.0f;
 
-        if (!float.TryParse(tmp[posIndex * 2], out xTmp))
+        if (!float.TryParse(tmp[posIndex * 2], NumberStyles.Float, CultureInfo.InvariantCulture, out xTmp))
         {
             xTmp = 0.0f;
         }
-        if (!float.TryParse(tmp[posIndex * 2 + 1], out zTmp))
+        if (!float.TryParse(tmp[posIndex * 2 + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out zTmp))
         {
             zTmp = 0.0f;
         }
