@@ -30,7 +30,7 @@ public class Bezier
 		Vector3 b = Vector3.zero;
 		
 		muk = 1.0f;
-		munk = Mathf.Pow(1 - mu, (float)n);
+		munk = Mathf.Pow(1 - mu, n);
 		
 		for (k = 0; k <= n; k++)
 		{
@@ -46,12 +46,12 @@ public class Bezier
 				nn--;
 				if (kn > 1)
 				{
-					blend /= (float)kn;
+					blend /= kn;
 					kn--;
 				}
 				if (nkn > 1)
 				{
-					blend /= (float)nkn; 
+					blend /= nkn; 
 					nkn--;
 				}
 			}

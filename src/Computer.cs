@@ -21,18 +21,18 @@ public class Computer : MonoBehaviour
     {
         int result = 0;
 
-        float maxHp = 0.0f;
-        float hp = 0.0f;
+        float maxValue = 0.0f;
+        float value = 0.0f;
         for (int i = 0; i < _pins.Length; ++i)
         {
             if (!_pins[i].gameObject.activeSelf)
                 continue;
 
-            hp = _pins[i].getValue();
-            if (maxHp < hp)
+            value = _pins[i].getValue();
+            if (maxValue < value)
             {
                 result = i;
-                maxHp = hp;
+                maxValue = value;
             }
         }
 

@@ -241,23 +241,23 @@ public class Game : MonoBehaviour {
 		pinBitmask = 1023;
 		// </게임 정보 초기화>
 
-		string key = null;
+		string path = null;
 
 		// <불러오기 처리>
 		if( GameManager.Instance.gameMode == GameManager.GameModeType.STAGE )
 		{
-			key = string.Format( "{0}{1}", Application.persistentDataPath, "/temp_stage.dat" );
+			path = string.Format( "{0}{1}", Application.persistentDataPath, "/temp_stage.dat" );
 		}
 		else if( GameManager.Instance.gameMode == GameManager.GameModeType.OFFLINE )
 		{
-			key = string.Format( "{0}{1}", Application.persistentDataPath, "/temp_offline.dat" );
+			path = string.Format( "{0}{1}", Application.persistentDataPath, "/temp_offline.dat" );
 		}
 
 		bool isLoad = false;
 
-		if( File.Exists( key ) == true )
+		if( File.Exists( path ) == true )
 		{
-			loadTemp( key );
+			loadTemp( path );
 			isLoad = true;
 		}
 		else
@@ -401,15 +401,15 @@ public class Game : MonoBehaviour {
 
 	private void startReplay(byte[] data)
 	{
-		item_SizeUp((data[0] & (1)) == 0 ? false : true );
+		item_SizeUp((data[0] & (1)) != 0 );
 
-		item_gutterBlocker((data[0] & (1 << 1)) == 0 ? false : true );
+		item_gutterBlocker((data[0] & (1 << 1)) != 0 );
 
-		item_randomBonusPin((data[0] & (1 << 2 )) == 0 ? false : true );
+		item_randomBonusPin((data[0] & (1 << 2 )) != 0 );
 
-		item_twinBall((data[0] & (1 << 3)) == 0 ? false : true );
+		item_twinBall((data[0] & (1 << 3)) != 0 );
 
-		item_ghostBall((data[0] & (1 << 4)) == 0 ? false : true );
+		item_ghostBall((data[0] & (1 << 4)) != 0 );
 
 		int byteCount = 1;
 
@@ -420,10 +420,10 @@ public class Game : MonoBehaviour {
 
 			GameManager.Instance._receivePinInfo[i]._delayTime = delayTime;
 
-			bool physics = BitConverter.ToBoolean(data, byteCount);
+			bool isKinematic = BitConverter.ToBoolean(data, byteCount);
 			byteCount+=sizeof(bool);
 
-			GameManager.Instance._receivePinInfo[i]._isKinematic = physics;
+			GameManager.Instance._receivePinInfo[i]._isKinematic = isKinematic;
 		}
 
 		// <경로 전송 타입>
@@ -1443,11 +1443,7 @@ public class Game : MonoBehaviour {
 	// <남아있는 핀 비트마스크 가져오기>
 	public int getBonusAblePinBitmask()
 	{
-		int bitmask = 0;
-
-		bitmask = pinBitmask & ~bonusPinBitmask;
-
-		return bitmask;
+		return pinBitmask & ~bonusPinBitmask;
 	}
 	// </남아있는 핀 비트마스크 가져오기>
 
@@ -1470,8 +1466,7 @@ public class Game : MonoBehaviour {
 
 		for( int i = 0; i < positions.Count; i++ )
 		{
-			int pos = positions[i];
-			bonusPinBitmask |= ( 1 << ( pos - 1 & 31 ) );
+			bonusPinBitmask |= ( 1 << ( positions[i] - 1 ) );
 		}
 
 		ingameUI.setPinVisualizerBonusPin( bonusPinBitmask );
@@ -1585,7 +1580,7 @@ public class Game : MonoBehaviour {
 	public int getTotalScore(int player)
 	{
 		List<Score> scores = player == 1 ? _myScore : _enemyScore;
-		int bonusScore = player == 1 ? myBonusScore : enemyBonusScore;
+		int totalScore = player == 1 ? myBonusScore : enemyBonusScore;
 
 		for( int i = 0; i < scores.Count; ++i )
 		{
@@ -1598,7 +1593,7 @@ public class Game : MonoBehaviour {
 					// <추가 스코어는 최고 2개>
 					for( int j = i; j < scores.Count && j <= i + 2; ++j )
 					{
-						bonusScore += scores[j].pinCount;
+						totalScore += scores[j].pinCount;
 					}
 					// </추가 스코어는 최고 2개>
 				}
@@ -1608,7 +1603,7 @@ public class Game : MonoBehaviour {
 				{
 					if( ( i + 1 ) >= scores.Count )
 					{
-						bonusScore += scores[ i ].pinCount;
+						totalScore += scores[ i ].pinCount;
 					}
 					else
 					{
@@ -1616,14 +1611,14 @@ public class Game : MonoBehaviour {
 						{
 							for( int j = i; j < scores.Count && j <= i + 2; ++j )
 							{
-								bonusScore += scores[j].pinCount;
+								totalScore += scores[j].pinCount;
 							}
 						}
 						else
 						{
 							for( int j = i; j < scores.Count && j <= i + 1; ++j )
 							{
-								bonusScore += scores[j].pinCount;
+								totalScore += scores[j].pinCount;
 							}
 						}
 					}
@@ -1633,7 +1628,7 @@ public class Game : MonoBehaviour {
 			// </스트라이크, 스페어>
 		}
 
-		return bonusScore;
+		return totalScore;
 	}
 	// </플레이어 토탈 스코어 가져오기>
 
@@ -1806,11 +1801,11 @@ public class Game : MonoBehaviour {
 
 		// <특수효과 옵션 설정>
 		int flags = 0;
-		flags |= (byte) ( _ball._size != 1 ? ( 1 << 0 ) : 0 );
-		flags |= (byte) ( _gutterBlocker.activeSelf ? ( 1 << 1 ) : 0);
-		flags |= (byte) ( bonusPinBitmask != 0 ? (1<<2) : 0 );
-		flags |= (byte) (_ball._twinBall.gameObject.activeSelf == true ? ( 1 << 3 ) : 0 );
-		flags |= (byte) ( ( _ball.gameObject.layer == LayerMask.NameToLayer( "GhostBall" ) ? (1 << 4) : 0 ) );
+		flags |= ( _ball._size != 1 ? ( 1 << 0 ) : 0 );
+		flags |= ( _gutterBlocker.activeSelf ? ( 1 << 1 ) : 0);
+		flags |= ( bonusPinBitmask != 0 ? (1<<2) : 0 );
+		flags |= (_ball._twinBall.gameObject.activeSelf == true ? ( 1 << 3 ) : 0 );
+		flags |= ( ( _ball.gameObject.layer == LayerMask.NameToLayer( "GhostBall" ) ? (1 << 4) : 0 ) );
 		bw.Write( flags );
 		// </특수효과 옵션 설정>
 
@@ -1879,7 +1874,7 @@ public class Game : MonoBehaviour {
 		FileStream fs = new FileStream( path, FileMode.Open );
 		BinaryReader br = new BinaryReader( fs );
 
-		// <BYE 배영>
+		// <BYTE 배열>
 		int length = br.ReadInt32();
 		byte [] datas = br.ReadBytes( length );
 
@@ -1890,7 +1885,7 @@ public class Game : MonoBehaviour {
 		br.Close();
 		fs.Close();
 		br = null;
-		// </BYE 배영>
+		// </BYTE 배열>
 
 		// <CHECK SUM>
 		long checkSum = 0;

@@ -41,10 +41,10 @@ public class PerfectGageManager : MonoBehaviour {
         Vector2 pos = Vector2.zero;
         for(int i = 0; i < strikeCount; i++) {
             pos.x = i * offset - perfectBGWidth * 0.5f;
-            GameObject obj          = Instantiate(_perfectIcon, _iconParents) as GameObject;
-            obj.GetComponent<RectTransform>().anchoredPosition = pos;
-            obj.transform.localScale = Vector3.one;
-            _iconList.Add(obj.GetComponent<Image>());
+            GameObject icon         = Instantiate(_perfectIcon, _iconParents);
+            icon.GetComponent<RectTransform>().anchoredPosition = pos;
+            icon.transform.localScale = Vector3.one;
+            _iconList.Add(icon.GetComponent<Image>());
         }
 
         setPerfectGage(Game.Instance.getStrikeCount(1));

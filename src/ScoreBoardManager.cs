@@ -120,98 +120,93 @@ public class ScoreBoardManager : MonoBehaviour
         _totalScoreLabel.text = "0";
     }
 
-    public int setScore(List<Score> score, int bonusScore)
+    public int setScore(List<Score> scores, int bonusScore)
     {
         int totalScore = 0;
-        int tempCount = 0;
-        for (int i = 0; i < score.Count; i++)
+        for (int i = 0; i < scores.Count; i++)
         {
-            if (score[i].round == 0)
+            if (scores[i].round == 0)
             {
-                tempCount = 0;
-                if (score[i].pinCount == 10)
+                if (scores[i].pinCount == 10)
                 {
-                    _frameBoxList[score[i].frame].setScore1("X");
+                    _frameBoxList[scores[i].frame].setScore1("X");
                 }
                 else
                 {
-                    _frameBoxList[score[i].frame].setScore1(score[i].pinCount);
+                    _frameBoxList[scores[i].frame].setScore1(scores[i].pinCount);
                 }
 
-                if (score[i].pinCount == 10)
+                if (scores[i].pinCount == 10)
                 {
-                    for (int j = i; j < score.Count && j <= i + 2; j++)
+                    for (int j = i; j < scores.Count && j <= i + 2; j++)
                     {
-                        totalScore += score[j].pinCount;
-                        tempCount += score[j].pinCount;
+                        totalScore += scores[j].pinCount;
                     }
 
-                    if (i + 2 < score.Count)
+                    if (i + 2 < scores.Count)
                     {
-                        _frameBoxList[score[i].frame].setFrameScore(totalScore);
+                        _frameBoxList[scores[i].frame].setFrameScore(totalScore);
                     }
                 }
-                else if (i + 1 < score.Count)
+                else if (i + 1 < scores.Count)
                 {
-                    if (score[i].pinCount + score[i + 1].pinCount == 10)
+                    if (scores[i].pinCount + scores[i + 1].pinCount == 10)
                     {
-                        for (int j = i; j < score.Count && j <= i + 2; j++)
+                        for (int j = i; j < scores.Count && j <= i + 2; j++)
                         {
-                            totalScore += score[j].pinCount;
-                            tempCount += score[j].pinCount;
+                            totalScore += scores[j].pinCount;
                         }
 
-                        if (i + 2 < score.Count)
+                        if (i + 2 < scores.Count)
                         {
-                            _frameBoxList[score[i].frame].setFrameScore(totalScore);
+                            _frameBoxList[scores[i].frame].setFrameScore(totalScore);
                         }
                     }
                     else
                     {
-                        for (int j = i; j < score.Count && j <= i + 1; j++)
+                        for (int j = i; j < scores.Count && j <= i + 1; j++)
                         {
-                            totalScore += score[j].pinCount;
-                            tempCount += score[j].pinCount;
+                            totalScore += scores[j].pinCount;
                         }
 
-                        _frameBoxList[score[i].frame].setFrameScore(totalScore);
+                        _frameBoxList[scores[i].frame].setFrameScore(totalScore);
                     }
                 }
                 else
                 {
-                    totalScore += score[i].pinCount;
+                    totalScore += scores[i].pinCount;
                 }
             }
-            else if (score[i].round == 1)
+            else if (scores[i].round == 1)
             {
-                if (score[i - 1].pinCount == 10 && score[i].pinCount == 10)
+                if (scores[i - 1].pinCount == 10 && scores[i].pinCount == 10)
                 {
-                    _frameBoxList[score[i].frame].setScore2("X");
+                    _frameBoxList[scores[i].frame].setScore2("X");
                 }
-                else if (score[i - 1].pinCount != 10 && score[i - 1].pinCount + score[i].pinCount == 10)
+                else if (scores[i - 1].pinCount != 10 && scores[i - 1].pinCount + scores[i].pinCount == 10)
                 {
-                    _frameBoxList[score[i].frame].setScore2("/");
+                    _frameBoxList[scores[i].frame].setScore2("/");
                 }
                 else
                 {
-                    _frameBoxList[score[i].frame].setScore2(score[i].pinCount);
+                    _frameBoxList[scores[i].frame].setScore2(scores[i].pinCount);
                 }
             }
             else
             {
-                bool isBeforeStrike = score[i - 1].pinCount == 10 || ((score[i - 1].pinCount + score[i - 2].pinCount == 10) && score[i - 1].pinCount > 0);
+                bool isBeforeStrike = scores[i - 1].pinCount == 10 || ((scores[i - 1].pinCount + scores[i - 2].pinCount == 10) && scores[i - 1].pinCount > 0);
 
-                if (isBeforeStrike && score[i].pinCount == 10)
+                if (isBeforeStrike && scores[i].pinCount == 10)
                 {
-                    _frameBoxList[score[i].frame].setScore3("X");
+                    _frameBoxList[scores[i].frame].setScore3("X");
                 }
-                else if (isBeforeStrike == false && score[i - 1].pinCount + score[i].pinCount == 10)
+                else if (isBeforeStrike == false && scores[i - 1].pinCount + scores[i].pinCount == 10)
                 {
-                    _frameBoxList[score[i].frame].setScore3("/");
+                    _frameBoxList[scores[i].frame].setScore3("/");
                 }
                 else
                 {
-                    _frameBoxList[score[i].frame].setScore3(score[i].pinCount);
+                    _frameBoxList[scores[i].frame].setScore3(scores[i].pinCount);
                 }
             }
         }
@@ -263,9 +258,9 @@ public class ScoreBoardManager : MonoBehaviour
             scrollTargetFrame = Game.Instance.currentMaxFrame;
         }
         float targetPositionX = rectWidth;
-        for (int _frame = 0; _frame < scrollTargetFrame; _frame++)
+        for (int frameIndex = 0; frameIndex < scrollTargetFrame; frameIndex++)
         {
-            if (_frame < Game.Instance.defaultMaxFrame - 1)
+            if (frameIndex < Game.Instance.defaultMaxFrame - 1)
             {
                 targetPositionX -= SMALL_BOX_SIZE;
             }

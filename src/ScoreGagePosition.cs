@@ -17,7 +17,7 @@ public class ScoreGagePosition : MonoBehaviour {
     public void setScoreTarget(int score, int maxScore, float width)
     {
         _score = score;
-        float percent = (float)score / (float)maxScore;
+        float percent = (float)score / maxScore;
         float location = percent * width;
         if (location > width)
         {
