@@ -266,10 +266,10 @@ public class Adapter : MonoBehaviour
             GameManager.Instance.multiData.Enqueue(data);
             break;	
 			
-		case 11:
+		case (int)Def.PROTOCOL.MULTI_MESSAGE:
 			if (data.Length > 0)
 			{
-				GameManager.Instance._multiMessage.Enqueue((int)data[0]);
+				GameManager.Instance._multiMessage.Enqueue(data[0]);
 			}
 			break;
 			
@@ -280,7 +280,7 @@ public class Adapter : MonoBehaviour
 			}
 			break;
 			
-		case 12:
+		case (int)Def.PROTOCOL.USE_ITEM:
 			if (data.Length > 0 &&
 				Game.Instance != null && 
 				Game.Instance.currentPlayer == 4 &&
@@ -324,40 +324,40 @@ public class Adapter : MonoBehaviour
             return;
         }
         bool isFirst		= (Int32.Parse(token[0]) == 1);		
-        string[] enemy_data	= token[1].Split(',');
-		string[] my_data	= token[2].Split(',');
+        string[] my_data	= token[1].Split(',');
+		string[] enemy_data	= token[2].Split(',');
       	
-        byte[] enemyByte 	= new byte[enemy_data.Length];
-        for (int i = 0; i < enemyByte.Length; ++i)
-        {
-            enemyByte[i] = Byte.Parse(enemy_data[i]);
-        }
-
         byte[] myByte 		= new byte[my_data.Length];
         for (int i = 0; i < myByte.Length; ++i)
         {
             myByte[i] = Byte.Parse(my_data[i]);
         }
 
-        if (myByte.Length < 12 || (isFirst && enemyByte.Length < 12))
+        byte[] enemyByte 	= new byte[enemy_data.Length];
+        for (int i = 0; i < enemyByte.Length; ++i)
+        {
+            enemyByte[i] = Byte.Parse(enemy_data[i]);
+        }
+
+        if (enemyByte.Length < 12 || (isFirst && myByte.Length < 12))
         {
             return;
         }
 
-        if (myByte[0] == 0 && myByte[1] == 0)
+        if (enemyByte[0] == 0 && enemyByte[1] == 0)
         {
             GameManager.Instance.enemyNational = "none"; 
         }
         else
         {
-            string nationCode   = new string(System.Text.Encoding.UTF8.GetChars(myByte, 0, 2));
+            string nationCode   = new string(System.Text.Encoding.UTF8.GetChars(enemyByte, 0, 2));
             GameManager.Instance.enemyNational    = nationCode;
         }
         
         // 플레이어 정보 설정
-		GameManager.Instance.enemyWin        	= BitConverter.ToInt32(myByte, 2);
-        GameManager.Instance.enemyTotalPlay  	= BitConverter.ToInt32(myByte, 6);
-		int enemyEquip							= myByte[10];
+		GameManager.Instance.enemyWin        	= BitConverter.ToInt32(enemyByte, 2);
+        GameManager.Instance.enemyTotalPlay  	= BitConverter.ToInt32(enemyByte, 6);
+		int enemyEquip							= enemyByte[10];
 		if (enemyEquip >= 10)
 		{
 			enemyEquip = 9;
@@ -365,7 +365,7 @@ public class Adapter : MonoBehaviour
         GameManager.Instance.enemyBallType      = enemyEquip;
         
         // 배경 설정
-        int multi_bg_info		= (isFirst) ? enemyByte[11] : myByte[11];
+        int multi_bg_info		= (isFirst) ? myByte[11] : enemyByte[11];
         if (multi_bg_info >= 5)
         {
             multi_bg_info = 0;

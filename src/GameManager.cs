@@ -125,12 +125,12 @@ public class GameManager : MonoBehaviour
             }
 
             // 승리횟수
-            byte[] num = BitConverter.GetBytes(PlayerInfo.Instance.win);
-            Array.Copy(num, 0, ret, 2, 4);
+            byte[] countBytes = BitConverter.GetBytes(PlayerInfo.Instance.win);
+            Array.Copy(countBytes, 0, ret, 2, 4);
 
             // 총 플레이횟수
-            num = BitConverter.GetBytes(PlayerInfo.Instance.totalPlay);
-            Array.Copy(num, 0, ret, 6, 4);
+            countBytes = BitConverter.GetBytes(PlayerInfo.Instance.totalPlay);
+            Array.Copy(countBytes, 0, ret, 6, 4);
 			
 			ret[10] = (byte)PlayerInfo.Instance.equipBall;
 

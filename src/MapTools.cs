@@ -399,28 +399,28 @@ public class MapTools : MonoBehaviour
     public void convertStage()
     {
         TextAsset asset = Resources.Load<TextAsset>("Stage");
-        string[] stageSet = asset.text.Split('\n');
+        string[] rows = asset.text.Split('\n');
 
-        for (int i = 1; i < stageSet.Length; i++)
+        for (int i = 1; i < rows.Length; i++)
         {
-            if (string.IsNullOrEmpty(stageSet[i]))
+            if (string.IsNullOrEmpty(rows[i]))
             {
                 continue;
             }
 
-            string[] tmp = stageSet[i].Split(',');
+            string[] cells = rows[i].Split(',');
             string mapData = string.Empty;
 
-            mapData = string.Format("{0}", tmp[2]);
-            mapData = string.Format("{0}|{1}", mapData, tmp[3]);
-            mapData = string.Format("{0}|{1}", mapData, tmp[1]);
+            mapData = string.Format("{0}", cells[2]);
+            mapData = string.Format("{0}|{1}", mapData, cells[3]);
+            mapData = string.Format("{0}|{1}", mapData, cells[1]);
             for (int j = 0; j < 4; j++)
             {
-                mapData = string.Format("{0}|{1}|{2}", mapData, tmp[4 + (j * 2)], tmp[5 + (j * 2)]);
+                mapData = string.Format("{0}|{1}|{2}", mapData, cells[4 + (j * 2)], cells[5 + (j * 2)]);
             }
 
             string path = string.Empty;
-            getFilePath(string.Format("Map/{0}.bytes", tmp[0]), out path);
+            getFilePath(string.Format("Map/{0}.bytes", cells[0]), out path);
             FileStream fs = new FileStream(path, FileMode.Create);
             BinaryWriter writer = new BinaryWriter(fs);
 
@@ -437,47 +437,47 @@ public class MapTools : MonoBehaviour
     public void convertFrame()
     {
         TextAsset asset = Resources.Load<TextAsset>("Obstacle");
-        string[] stageSet = asset.text.Split('\n');
+        string[] rows = asset.text.Split('\n');
 
-        for (int i = 1; i < stageSet.Length; i++)
+        for (int i = 1; i < rows.Length; i++)
         {
-            if (string.IsNullOrEmpty(stageSet[i]))
+            if (string.IsNullOrEmpty(rows[i]))
             {
                 continue;
             }
 
-            string[] tmp = stageSet[i].Split(',');
+            string[] cells = rows[i].Split(',');
             string mapData = string.Empty;
 
-            for (int j = 2; j < tmp.Length; j += 16)
+            for (int j = 2; j < cells.Length; j += 16)
             {
-                if (string.IsNullOrEmpty(tmp[j]))
+                if (string.IsNullOrEmpty(cells[j]))
                 {
                     continue;
                 }
 
                 if (string.IsNullOrEmpty(mapData))
                 {
-                    mapData = string.Format("{0}", tmp[j]);
+                    mapData = string.Format("{0}", cells[j]);
                 }
                 else
                 {
-                    mapData = string.Format("{0}|{1}", mapData, tmp[j]);
+                    mapData = string.Format("{0}|{1}", mapData, cells[j]);
                 }
 
-                mapData = string.Format("{0}|{1}", mapData, tmp[j + 1]);
-                mapData = string.Format("{0}|({1}, {2}, {3})", mapData, tmp[j + 2], tmp[j + 3], tmp[j + 4]);
-                mapData = string.Format("{0}|({1}, {2}, {3})", mapData, tmp[j + 5], tmp[j + 6], tmp[j + 7]);
-                mapData = string.Format("{0}|({1}, {2}, {3})", mapData, tmp[j + 8], tmp[j + 9], tmp[j + 10]);
+                mapData = string.Format("{0}|{1}", mapData, cells[j + 1]);
+                mapData = string.Format("{0}|({1}, {2}, {3})", mapData, cells[j + 2], cells[j + 3], cells[j + 4]);
+                mapData = string.Format("{0}|({1}, {2}, {3})", mapData, cells[j + 5], cells[j + 6], cells[j + 7]);
+                mapData = string.Format("{0}|({1}, {2}, {3})", mapData, cells[j + 8], cells[j + 9], cells[j + 10]);
 
                 Vector3 target = Vector3.zero;
-                target.x = float.Parse(tmp[j + 2], CultureInfo.InvariantCulture) + float.Parse(tmp[j + 11], CultureInfo.InvariantCulture);
-                target.y = float.Parse(tmp[j + 3], CultureInfo.InvariantCulture) + float.Parse(tmp[j + 12], CultureInfo.InvariantCulture);
-                target.z = float.Parse(tmp[j + 4], CultureInfo.InvariantCulture) + float.Parse(tmp[j + 13], CultureInfo.InvariantCulture) + 60;
+                target.x = float.Parse(cells[j + 2], CultureInfo.InvariantCulture) + float.Parse(cells[j + 11], CultureInfo.InvariantCulture);
+                target.y = float.Parse(cells[j + 3], CultureInfo.InvariantCulture) + float.Parse(cells[j + 12], CultureInfo.InvariantCulture);
+                target.z = float.Parse(cells[j + 4], CultureInfo.InvariantCulture) + float.Parse(cells[j + 13], CultureInfo.InvariantCulture) + 60;
                 mapData = string.Format("{0}|{1}", mapData, target.ToString());
 
-                mapData = string.Format("{0}|{1}", mapData, tmp[j + 14]);
-                mapData = string.Format("{0}|{1}", mapData, tmp[j + 15]);
+                mapData = string.Format("{0}|{1}", mapData, cells[j + 14]);
+                mapData = string.Format("{0}|{1}", mapData, cells[j + 15]);
             }
 
             if (string.IsNullOrEmpty(mapData))
@@ -486,7 +486,7 @@ public class MapTools : MonoBehaviour
             }
 
             string path = string.Empty;
-            getFilePath(string.Format("Frame/{0}_{1}.bytes", tmp[0], int.Parse(tmp[1]) - 1), out path);
+            getFilePath(string.Format("Frame/{0}_{1}.bytes", cells[0], int.Parse(cells[1]) - 1), out path);
 
             FileStream fs = new FileStream(path, FileMode.Create);
             BinaryWriter writer = new BinaryWriter(fs);
@@ -624,39 +624,39 @@ public class MapTools : MonoBehaviour
 
         string mapData = string.Format("{0}", ob._type.ToString());
         mapData = string.Format("{0}|{1}", mapData, ob._action.ToString());
-        mapData = string.Format("{0}|{1}", mapData, getObstablePosition(index, position).ToString());
+        mapData = string.Format("{0}|{1}", mapData, getObstaclePosition(index, position).ToString());
         mapData = string.Format("{0}|{1}", mapData, ob.transform.localEulerAngles.ToString());
         mapData = string.Format("{0}|{1}", mapData, ob.transform.localScale.ToString());
-        mapData = string.Format("{0}|{1}", mapData, (ob.getTargetPosition() + getObstablePosition(index, position) + new Vector3(0, 0, 60)).ToString());
+        mapData = string.Format("{0}|{1}", mapData, (ob.getTargetPosition() + getObstaclePosition(index, position) + new Vector3(0, 0, 60)).ToString());
         mapData = string.Format("{0}|{1}", mapData, ob.getExtraValue().ToString(CultureInfo.InvariantCulture));
         mapData = string.Format("{0}|{1}", mapData, ob.getStopTime().ToString(CultureInfo.InvariantCulture));
 
         return mapData;
     }
 
-    private Vector3 getObstablePosition(int type, int posIndex)
+    private Vector3 getObstaclePosition(int type, int posIndex)
     {
         Vector3 retValue = Vector3.zero;
 
         TextAsset asset = Resources.Load<TextAsset>("position");
-        string[] stageSet = asset.text.Split('\n');
+        string[] rows = asset.text.Split('\n');
 
-        string[] tmp = stageSet[type + 2].Split(',');
+        string[] cells = rows[type + 2].Split(',');
 
-        float xTmp = 0.0f;
-        float zTmp = 0.0f;
+        float x = 0.0f;
+        float z = 0.0f;
 
-        if (!float.TryParse(tmp[posIndex * 2], NumberStyles.Float, CultureInfo.InvariantCulture, out xTmp))
+        if (!float.TryParse(cells[posIndex * 2], NumberStyles.Float, CultureInfo.InvariantCulture, out x))
         {
-            xTmp = 0.0f;
+            x = 0.0f;
         }
-        if (!float.TryParse(tmp[posIndex * 2 + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out zTmp))
+        if (!float.TryParse(cells[posIndex * 2 + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out z))
         {
-            zTmp = 0.0f;
+            z = 0.0f;
         }
 
-        retValue.x = xTmp;
-        retValue.z = zTmp;
+        retValue.x = x;
+        retValue.z = z;
 
         return retValue;
     }

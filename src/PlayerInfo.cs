@@ -38,7 +38,7 @@ public class PlayerInfo : MonoBehaviour {
     private const string KEY_CLEAR_LEVEL     = "clear_level";
     private const string KEY_CLEAR_GRADE     = "clear_grade";
     private const string KEY_CLEAR_BONUS_LEVEL  = "clear_bonus_level";
-    private const string KEY_BONUS_REAWRD_LEVEL = "bonus_reward_level";
+    private const string KEY_BONUS_REWARD_LEVEL = "bonus_reward_level";
     private const string KEY_BEST_SCORE      = "best_score";      // stage best score
     private const string KEY_FIRST_INGAME    = "first_ingame";
     private const string KEY_EQUIP_BALL      = "equip_ball";
@@ -228,10 +228,10 @@ public class PlayerInfo : MonoBehaviour {
     }
 
     private void parseOwnedBallSaveData(string data) {
-        string[] dummy = data.Split('|');
+        string[] values = data.Split('|');
         for(int i=0; i<_ownedBall.Length; ++i) {
-            if(i < dummy.Length && !string.IsNullOrEmpty(data)) {
-                _ownedBall[i] = int.Parse(dummy[i]) == 1 ? true:false;
+            if(i < values.Length && !string.IsNullOrEmpty(data)) {
+                _ownedBall[i] = int.Parse(values[i]) == 1;
             } else {
                 _ownedBall[i] = false;
             }
@@ -403,11 +403,11 @@ public class PlayerInfo : MonoBehaviour {
     public int totalStar {
         get {
             int result = 0;
-            int clear = 0;
+            int grade = 0;
             for(int i=0; i<1000; ++i) {
-                clear = getClearGrade(i+1);
-                if(clear > 3) result += 3;
-                else result += clear;
+                grade = getClearGrade(i+1);
+                if(grade > 3) result += 3;
+                else result += grade;
             }
             return result;
         }
@@ -447,9 +447,9 @@ public class PlayerInfo : MonoBehaviour {
 
     // clear grade
     private void parseClearGradeSaveData(string strData) {
-        string[] dummy = strData.Split('|');
+        string[] values = strData.Split('|');
         for(int i=0; i<_clearGrade.Length; ++i) {
-            if(i < dummy.Length && !string.IsNullOrEmpty(strData)) _clearGrade[i] = int.Parse (dummy[i]);
+            if(i < values.Length && !string.IsNullOrEmpty(strData)) _clearGrade[i] = int.Parse (values[i]);
             else _clearGrade[i] = 0;
         }
     }
@@ -494,9 +494,9 @@ public class PlayerInfo : MonoBehaviour {
 
     // best score
     private void parseBestScoreSaveData(string strData) {
-        string[] dummy = strData.Split('|');
+        string[] values = strData.Split('|');
         for(int i=0; i<_bestScore.Length; ++i) {
-            if(i < dummy.Length && !string.IsNullOrEmpty(strData)) _bestScore[i] = int.Parse(dummy[i]);
+            if(i < values.Length && !string.IsNullOrEmpty(strData)) _bestScore[i] = int.Parse(values[i]);
             else _bestScore[i] = 0;
         }
     }
@@ -972,7 +972,7 @@ public class PlayerInfo : MonoBehaviour {
         data[KEY_ITEM_GHOST_BALL]   = Item_GhostBall;
         data[KEY_CLEAR_LEVEL]       = clearLevel;
         data[KEY_CLEAR_BONUS_LEVEL] = clearBonusLevel;
-        data[KEY_BONUS_REAWRD_LEVEL] = bonusRewardLevel;
+        data[KEY_BONUS_REWARD_LEVEL] = bonusRewardLevel;
         data[KEY_CLEAR_GRADE]       = getClearGradeSaveData();
         data[KEY_BEST_SCORE]        = getBestScoreSaveData();
         data[KEY_WIN]               = win;
@@ -1032,7 +1032,7 @@ public class PlayerInfo : MonoBehaviour {
         _item_ghostBall = data.Keys.Contains(KEY_ITEM_GHOST_BALL) ? (int)data[KEY_ITEM_GHOST_BALL] : 2;
         _clearLevel = data.Keys.Contains(KEY_CLEAR_LEVEL) ? (int)data[KEY_CLEAR_LEVEL] : 0;
         _clearBonusLevel = data.Keys.Contains(KEY_CLEAR_BONUS_LEVEL) ? (int)data[KEY_CLEAR_BONUS_LEVEL] : 0;
-        _bonusRewardLevel = data.Keys.Contains(KEY_BONUS_REAWRD_LEVEL) ? (int)data[KEY_BONUS_REAWRD_LEVEL] : 0;
+        _bonusRewardLevel = data.Keys.Contains(KEY_BONUS_REWARD_LEVEL) ? (int)data[KEY_BONUS_REWARD_LEVEL] : 0;
 
         parseClearGradeSaveData(data.Keys.Contains(KEY_CLEAR_GRADE)?(string)data[KEY_CLEAR_GRADE]:string.Empty);
         parseBestScoreSaveData(data.Keys.Contains(KEY_BEST_SCORE)?(string)data[KEY_BEST_SCORE]:string.Empty);

@@ -41,7 +41,7 @@ public class Utils : MonoBehaviour
     /// Wraps num into [min, max) by repeatedly shifting it by the span; for example min 0, max 360,
     /// num 370 gives 10, and num -30 gives 330.
     /// </summary>
-    public static float CLAMP_NUM(float min, float max, float num)
+    public static float WRAP_NUM(float min, float max, float num)
     {
         while (num >= max)
         {
@@ -75,11 +75,11 @@ public class Utils : MonoBehaviour
                 float resultNumber = 0;
                 if (units[i]._number > 0)
                 {
-                    resultNumber = (float)number / (float)units[i]._divideNumber;
+                    resultNumber = (float)number / units[i]._divideNumber;
                 }
                 else
                 {
-                    resultNumber = (float)number;
+                    resultNumber = number;
                 }
 
                 unitString = string.Format("{0:0.##}{1}", resultNumber, units[i]._unit);
@@ -142,13 +142,13 @@ public class Utils : MonoBehaviour
     public static string getCommaNum(long number)
     {
         string result = number.ToString();
-        int temp = 0;
+        int digitCount = 0;
         for (int i = result.Length; i > 0; --i)
         {
-            if (temp > 0 && temp % 3 == 0)
+            if (digitCount > 0 && digitCount % 3 == 0)
                 result = result.Insert(i, ",");
 
-            ++temp;
+            ++digitCount;
         }
 
         return result;

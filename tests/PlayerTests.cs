@@ -239,8 +239,8 @@ public class PlayerTests : TestBase
 	[Fact]
 	public void Utils_NumberTextsAndEasing()
 	{
-		Assert.Equal(10f, Utils.CLAMP_NUM(0, 360, 370));
-		Assert.Equal(330f, Utils.CLAMP_NUM(0, 360, -30));
+		Assert.Equal(10f, Utils.WRAP_NUM(0, 360, 370));
+		Assert.Equal(330f, Utils.WRAP_NUM(0, 360, -30));
 		Assert.Equal("1.23M", Utils.getNumberUnit(1234567));
 		Assert.Equal("999", Utils.getNumberUnit(999));
 		Assert.Equal("-5", Utils.getNumberUnit(-5));
