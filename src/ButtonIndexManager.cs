@@ -41,11 +41,11 @@ public class ButtonIndexManager : MonoBehaviour
             iResult = 0;
         }
 
-        bool isUse = (iResult == 0) ? false : true;
+        bool isMirrored = iResult != 0;
 
         if(_guideLine != null)
         {
-            if(isUse)
+            if(isMirrored)
             {
                 // Keeps the guide line's distance but picks its side, positive X for mirrored rows
                 // and negative otherwise.
@@ -78,7 +78,7 @@ public class ButtonIndexManager : MonoBehaviour
             // least as long as _buttons.
             _buttons[i].setButton(_index * _buttons.Length + i + 1, maxStage);
 
-            if(isUse)
+            if(isMirrored)
             {
                 _buttons[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(-_buttonPositions[i].x, _buttonPositions[i].y);
                 _buttons[i].setGuideLine(new Vector2(-_guideLinePositions[i].x, _guideLinePositions[i].y));

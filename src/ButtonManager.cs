@@ -55,23 +55,23 @@ public class ButtonManager : MonoBehaviour
         // 20 up, clearLevel must be at least number-10 (stage 25 needs 15); stage 6 needs 2, stage
         // 10 needs 6, and other numbers below 20 never qualify. Second, clearBonusLevel must be
         // below number. Third, a Resources asset must exist at "BMap/<number>".
-        bool bonus1 = false;
+        bool isProgressEnough = false;
         if(number >= 20)
         {
-            bonus1 = (PlayerInfo.Instance.clearLevel >= number-10);
+            isProgressEnough = (PlayerInfo.Instance.clearLevel >= number-10);
         }
         else if(number == 6)
         {
-            bonus1 = (PlayerInfo.Instance.clearLevel >= 2);
+            isProgressEnough = (PlayerInfo.Instance.clearLevel >= 2);
         }
         else if(number == 10)
         {
-            bonus1 = (PlayerInfo.Instance.clearLevel >= 6);
+            isProgressEnough = (PlayerInfo.Instance.clearLevel >= 6);
         }
 
-        bool bonus2 = (PlayerInfo.Instance.clearBonusLevel < number);
+        bool isBonusUncleared = (PlayerInfo.Instance.clearBonusLevel < number);
 
-        if(bonus1 && bonus2 && Resources.Load(path) != null)
+        if(isProgressEnough && isBonusUncleared && Resources.Load(path) != null)
         {
             _isBonus = true;
         }

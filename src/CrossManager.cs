@@ -7,7 +7,7 @@ public class CrossManager : MonoBehaviour
 {
     private const string className = "com.velrovo.util.CrossManager";
 	private bool bDownLoadOn;
-	private enum Oriental_ {
+	private enum Orientation {
 		oriental_horizontal = 0,
 		oriental_vertical = 1,
 	}
@@ -73,8 +73,8 @@ public class CrossManager : MonoBehaviour
         setCountry(cross_getDeviceCountry());
         setLanguage(cross_getDeviceLanguage());
 
-       	isKor = (string.Compare(getCountry(), 0 ,"kr", 0, 2 ) == 0) ? true : false ;
-        isKorLan = (string.Compare(getLanguage(), 0 , "ko", 0,  2) == 0) ? true : false ;
+       	isKor = string.Compare(getCountry(), 0 ,"kr", 0, 2 ) == 0 ;
+        isKorLan = string.Compare(getLanguage(), 0 , "ko", 0,  2) == 0 ;
         isCrossPush = false;
 
         return true;
@@ -292,7 +292,7 @@ public class CrossManager : MonoBehaviour
 		setCrossImgExt(str_imgextname);
 		setCrossSize(str_sizename);
 		setAID(str_aid);
-		setCrossCDNOrientation((Oriental_)orient);
+		setCrossCDNOrientation((Orientation)orient);
 
 		if( kind == 0 )
 		{
@@ -306,8 +306,7 @@ public class CrossManager : MonoBehaviour
 		{
 			isCrossPush = false;
 
-			string s_url = null;
-			s_url = string.Format("http://cross.example/ExtNotify/ExtNotify.aspx?os={0}&id={1}&country={2}&screen={3}",
+			string s_url = string.Format("http://cross.example/ExtNotify/ExtNotify.aspx?os={0}&id={1}&country={2}&screen={3}",
 						"aos",
 						str_aid,
 						string.IsNullOrEmpty(getCountry()) || getCountry().Equals("null") ? "empty" : getCountry(),
@@ -349,14 +348,14 @@ public class CrossManager : MonoBehaviour
 
 		string s_denyappid = jsonVersionInfo["DENY_APPID"].ToString();
 
-		string[] s_array = s_denyappid.Split('|');
+		string[] denyAppIds = s_denyappid.Split('|');
 
 		if(!s_denyappid.Equals("empty") && !string.IsNullOrEmpty(s_denyappid))
 		{
-			for(int i = 0 ; i < s_array.Length ; ++ i)
+			for(int i = 0 ; i < denyAppIds.Length ; ++ i)
 			{
-				string str = s_array[i];
-				if( str.Equals(getAID()) )
+				string denyAppId = denyAppIds[i];
+				if( denyAppId.Equals(getAID()) )
 					return;
 			}
 		}
@@ -399,18 +398,18 @@ public class CrossManager : MonoBehaviour
 			string s_denycontrycode = jsonPackage["DENY_CONTRY_CODE"].ToString();
 			string[] s_denycontry_array = s_denycontrycode.Split('|');
 
-			string s_packagesize = jsonPackage[getCrossSize()].ToString();
+			string s_imageUrl = jsonPackage[getCrossSize()].ToString();
 
-			if(string.IsNullOrEmpty(s_packagesize))
+			if(string.IsNullOrEmpty(s_imageUrl))
 			{
-				s_packagesize = string.Format("empty");
+				s_imageUrl = "empty";
 			}
 
-			string s_packageos = jsonPackage[getCrossOs()].ToString();
+			string s_packageId = jsonPackage[getCrossOs()].ToString();
 
-			if(string.IsNullOrEmpty(s_packageos))
+			if(string.IsNullOrEmpty(s_packageId))
 			{
-				s_packageos = string.Format("empty");
+				s_packageId = "empty";
 			}
 
 			bool bAllowContryCheck =  !( s_allowcountrycode.Equals("empty") || string.IsNullOrEmpty(s_allowcountrycode) || s_allowcountrycode.Equals("all"));
@@ -420,59 +419,59 @@ public class CrossManager : MonoBehaviour
 				continue;
 
 			//자기자신은 광고를 건너띈다
-			if( getAID().Equals(s_packageos) )
+			if( getAID().Equals(s_packageId) )
 				continue;
 
 			//국가에 따른 건너뜀 체크
 
-			bool bCountryCheck = false;
+			bool skipForCountry = false;
 
 			if(bAllowContryCheck)
 			{
-				bCountryCheck = true;
+				skipForCountry = true;
 
 				for(int j = 0 ; j < s_allowcontry_array.Length ; ++ j)
 				{
-					string str_tmp = s_allowcontry_array[j];
+					string countryCode = s_allowcontry_array[j];
 
-					if(string.Compare(getCountry(), 0 , str_tmp, 0 , 2 ) == 0)
+					if(string.Compare(getCountry(), 0 , countryCode, 0 , 2 ) == 0)
 					{
-						bCountryCheck = false;
+						skipForCountry = false;
 						continue;
 					}
 				}
 			}
 			else if(bDenyContryCheck)
 			{
-				bCountryCheck = false;
+				skipForCountry = false;
 
 				for(int j = 0 ; j < s_denycontry_array.Length ; ++ j)
 				{
-					string str_tmp = s_denycontry_array[j];
+					string countryCode = s_denycontry_array[j];
 
-					if(string.Compare(getCountry(), 0 , str_tmp, 0 , 2 ) == 0)
+					if(string.Compare(getCountry(), 0 , countryCode, 0 , 2 ) == 0)
 					{
-						bCountryCheck = true;
+						skipForCountry = true;
 						continue;
 					}
 				}
 			}
 
 			//광고를 건너띈다
-			if(bCountryCheck)
+			if(skipForCountry)
 				continue;
 
-			if(getCrossCDNEnable() && !s_packagesize.Equals("empty") && !s_packageos.Equals("empty"))
+			if(getCrossCDNEnable() && !s_imageUrl.Equals("empty") && !s_packageId.Equals("empty"))
 			{
-				s_packagesize +=".";
-				s_packagesize += getCrossImgExt();
+				s_imageUrl +=".";
+				s_imageUrl += getCrossImgExt();
 
 				setCrossOn(true);
-				setCrossUrl(index, s_packagesize);
-				setCrossPackage(index,s_packageos);
+				setCrossUrl(index, s_imageUrl);
+				setCrossPackage(index,s_packageId);
 
 				bool bExists = false;
-				string str_fullpath = getCacheFilePath(s_packagesize);
+				string str_fullpath = getCacheFilePath(s_imageUrl);
 							
 				if(File.Exists(str_fullpath))
 				{
@@ -481,7 +480,7 @@ public class CrossManager : MonoBehaviour
 							
 				if(!bExists)
 				{
-					StartCoroutine(LoadImage(s_packagesize));
+					StartCoroutine(LoadImage(s_imageUrl));
 				}
 
 				index ++;
@@ -533,9 +532,9 @@ public class CrossManager : MonoBehaviour
 
 	string getCrossCDNOrientation()
 	{
-		int nVal = PlayerPrefs.GetInt("CDN_CROSS_SCREEN_ORIENTAL", (int)Oriental_.oriental_vertical);
+		int nVal = PlayerPrefs.GetInt("CDN_CROSS_SCREEN_ORIENTAL", (int)Orientation.oriental_vertical);
 		
-		if( nVal == (int)Oriental_.oriental_vertical )
+		if( nVal == (int)Orientation.oriental_vertical )
 		{
 			return "col";
 		}
@@ -545,7 +544,7 @@ public class CrossManager : MonoBehaviour
 		}
 	}
 	
-	void setCrossCDNOrientation(Oriental_ dir)
+	void setCrossCDNOrientation(Orientation dir)
 	{
 		PlayerPrefs.SetInt("CDN_CROSS_SCREEN_ORIENTAL", (int)dir);
 		PlayerPrefs.Save();
@@ -577,14 +576,14 @@ public class CrossManager : MonoBehaviour
 			
 			if(string.IsNullOrEmpty(s_url))
 			{
-				s_url = string.Format("empty");
+				s_url = "empty";
 			}
 			
 			string s_id = jsonPopup["id"].ToString();
 			
 			if(string.IsNullOrEmpty(s_id))
 			{
-				s_id = string.Format("empty");
+				s_id = "empty";
 			}
 			
 			if(getCrossCDNEnable() && !s_url.Equals("empty") && !s_id.Equals("empty"))
@@ -632,13 +631,13 @@ public class CrossManager : MonoBehaviour
 	void checkPushTopic()
 	{
 		string str = string.Empty;
-		bool s_check = false;
+		bool isKoreanLanguage = false;
 
 		//종교적으로 위험성이 있어 언어로 통합 : kr, tw, cn, jp
 		if(string.Compare(getLanguage(), 0, "ko", 0, 2) == 0)		//Korean
         {
             str = string.Format("notion_{0}", "ko");
-            s_check = true;
+            isKoreanLanguage = true;
         }
 		else if(string.Compare(getLanguage(), 0, "ja", 0, 2) == 0)
         {
@@ -730,7 +729,7 @@ public class CrossManager : MonoBehaviour
 			setNotiOn(true);
 			setNotiOnLang(str);
 
-			if(s_check)
+			if(isKoreanLanguage)
 			{
 				DateTime dt = DateTime.Now;
 				
@@ -748,13 +747,13 @@ public class CrossManager : MonoBehaviour
 	void setPushTopic(bool bPushOn)
 	{
 		string str = string.Empty;
-		bool s_check = false;
+		bool isKoreanLanguage = false;
 
 		//종교적으로 위험성이 있어 언어로 구분  : kr, tw, cn, jp
 		if(string.Compare(getLanguage(), 0 , "ko", 0, 2) == 0)		//Korean
         {
             str = string.Format("notion_{0}", "ko");
-            s_check = true;
+            isKoreanLanguage = true;
         }
 		else if(string.Compare(getLanguage(), 0, "ja", 0, 2) == 0)
         {
@@ -842,7 +841,7 @@ public class CrossManager : MonoBehaviour
 		
 		setNotiOn(bPushOn);
 
-		if(s_check)
+		if(isKoreanLanguage)
 		{
 			string strMsg;
 			DateTime dt = DateTime.Now;
@@ -899,12 +898,12 @@ public class CrossManager : MonoBehaviour
 
 	void NativeCrossSet(string value)
 	{
-		string[] array = value.Split('|');
+		string[] fields = value.Split('|');
 
 		// osName imageType sizeType notitype aid url orientType
-		if(array.Length == 7)
+		if(fields.Length == 7)
 		{
-			setCrossKind(array[0], array[1], array[2], int.Parse(array[3]), array[4], array[5], int.Parse(array[6]));
+			setCrossKind(fields[0], fields[1], fields[2], int.Parse(fields[3]), fields[4], fields[5], int.Parse(fields[6]));
 		}
 	}
 

@@ -28,9 +28,7 @@ public class CrossPopup : UIScreen
 
 			bool bExists = false;
 			string str_fullpath = null;
-			string str_comppath = null;
-			str_comppath = Application.persistentDataPath;
-            str_fullpath = string.Format("{0}/{1}", str_comppath, str_filename);
+            str_fullpath = string.Format("{0}/{1}", Application.persistentDataPath, str_filename);
 			
 			if(str_filename.Length > 0 && str_filename != ".." && str_filename == Path.GetFileName(str_filename) && File.Exists(str_fullpath) )
 			{
@@ -53,15 +51,13 @@ public class CrossPopup : UIScreen
 					if( !CrossManager.Instance.isCrossPush )
 					{
 						//해상도에 따른 리사이즈
-						float f_ratio1 = (1280.0f / Screen.height * Screen.width) / _imgButton.rectTransform.sizeDelta.x;
-						float f_ratio2 = (1280.0f / _imgButton.rectTransform.sizeDelta.y);
+						float f_widthRatio = (1280.0f / Screen.height * Screen.width) / _imgButton.rectTransform.sizeDelta.x;
+						float f_heightRatio = (1280.0f / _imgButton.rectTransform.sizeDelta.y);
 						
 
-						float f_ratio = (f_ratio1 < f_ratio2) ? f_ratio1 : f_ratio2;
+						float f_ratio = (f_widthRatio < f_heightRatio) ? f_widthRatio : f_heightRatio;
 
-						Vector2 s_vec = _imgButton.rectTransform.sizeDelta * f_ratio;
-					
-						_imgButton.rectTransform.sizeDelta = s_vec;
+						_imgButton.rectTransform.sizeDelta = _imgButton.rectTransform.sizeDelta * f_ratio;
 					}
 				}
 			}

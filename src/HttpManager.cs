@@ -52,8 +52,7 @@ public class HttpManager : MonoBehaviour
     {
         yield return www;
  
-        bool bCompleted = (OnHttpResponse != null);
-        if (bCompleted)
+        if (OnHttpResponse != null)
         {
             OnHttpResponse(nID, www);
         }

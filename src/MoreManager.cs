@@ -15,7 +15,7 @@ public class MoreManager : MonoBehaviour
 {
 	private const string className = "com.velrovo.util.MoreManager";
 	private const string listFile = "moregames.json";
-	private const int ICON_COUNT = 12;
+	public const int ICON_COUNT = 12;
 	private static readonly string[] etcKeys = {"BACKGROUND", "BTNBACK", "GOTIT", "XBTN", "MOREBTN", "STARTBTN"};
 
 	public enum MOBI_EXIST

@@ -101,9 +101,9 @@ public class UIMain : UIScreen
         // The day key is Year*366 plus DayOfYear; for example, 2 February of year 2000 gives
         // 732000+33 = 732033. The attendance popup appears whenever the stored attendanceDay is
         // below today's key.
-        DateTime d = DateTime.Today;
-        int cDay = d.Year * 366 + d.DayOfYear;
-        if(PlayerInfo.Instance.attendanceDay < cDay)
+        DateTime today = DateTime.Today;
+        int todayKey = today.Year * 366 + today.DayOfYear;
+        if(PlayerInfo.Instance.attendanceDay < todayKey)
         {
             UIManager.Instance.showPopup("AttendancePopup");
         }

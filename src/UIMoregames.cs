@@ -37,11 +37,9 @@ public class UIMoregames : UIScreen
 
         // Fixed at 12 entries, which matches both grid shapes (2×6 and 4×3); _moreBtns must also
         // hold at least 12 buttons.
-        MoreManager.IconInfo[] iconInfo = new MoreManager.IconInfo[(12)];
+        MoreManager.IconInfo[] iconInfo = new MoreManager.IconInfo[MoreManager.ICON_COUNT];
         MoreManager.MoreEtcImgInfo etcInfo = new MoreManager.MoreEtcImgInfo();
 
-        float fScreenWidth = Screen.width;
-        float fScreenHeight = Screen.height;
         Vector2 screenSize = new Vector2(Screen.width, Screen.height);
 
         // Every array below is indexed by idx. X terms multiply screen width, most Y terms
@@ -56,10 +54,10 @@ public class UIMoregames : UIScreen
         float[] fPosYPercent = {0.285f, 0.179f};
 
         float[] fIconXPercent = {0.14f, 0.25f};
-        float[] fIconPYercent = {0.25f, 0.14f};
+        float[] fIconYPercent = {0.25f, 0.14f};
 
-        int[] iColumn = {2, 4}; // 세로 개수
-        int[] iRaw = {6, 3};    // 가로 개수
+        int[] iRowCount = {2, 4}; // 세로 개수
+        int[] iColumnCount = {6, 3};    // 가로 개수
 
         int idx = (int)(MoreManager.Instance.m_cScreen);    // 세로모드(0), 가로모드(1)
 
@@ -76,15 +74,15 @@ public class UIMoregames : UIScreen
         Vector2 vSize = Vector2.zero;
 
         int iIndex = 0;
-        for (int i = 0; i < iColumn[idx]; i++)
+        for (int i = 0; i < iRowCount[idx]; i++)
         {
-            for (int j = 0; j < iRaw[idx]; j++)
+            for (int j = 0; j < iColumnCount[idx]; j++)
             {
                 // The left position is the margin plus j column steps plus half an icon width. In
                 // portrait on a 1080-wide screen, j=0 gives 32.4 + 0 + 75.6 = 108, and each later
                 // column adds 171.72.
                 float fLeft = screenSize.x * fMarginPercent[idx] + screenSize.x * fStartX[idx] +  screenSize.x * fPosXPercent[idx] * j + screenSize.x * fIconXPercent[idx] * 0.5f;
-                float fTop = screenSize.y * fStartYPercent[idx] + screenSize.y * fStartY[idx] +  screenSize.y * fPosYPercent[idx] * i + screenSize.x * fIconPYercent[idx] * 0.5f;
+                float fTop = screenSize.y * fStartYPercent[idx] + screenSize.y * fStartY[idx] +  screenSize.y * fPosYPercent[idx] * i + screenSize.x * fIconYPercent[idx] * 0.5f;
 
                 Utils.loadTextureFromFile(ref _moreBtns[iIndex]._imgShadow, etcInfo.strBtnbackfile);
                 _moreBtns[iIndex]._imgShadow.SetNativeSize();
@@ -95,11 +93,11 @@ public class UIMoregames : UIScreen
                 _moreBtns[iIndex]._imgShadow.rectTransform.anchoredPosition = new Vector2(fLeft, fTop);
 
                 // Buttons are filled in row order through iIndex, but icons are read at i +
-                // j*iColumn, which is column-major. In portrait, button 1 (i=0, j=1) takes icon 2
+                // j*iRowCount, which is column-major. In portrait, button 1 (i=0, j=1) takes icon 2
                 // and button 6 (i=1, j=0) takes icon 1.
-                _moreBtns[iIndex].packageInfo = iconInfo[i + j * iColumn[idx]].strPackage;
+                _moreBtns[iIndex].packageInfo = iconInfo[i + j * iRowCount[idx]].strPackage;
 
-                Utils.loadTextureFromFile(ref _moreBtns[iIndex]._imgIcon, iconInfo[i + j * iColumn[idx]].strImgfile);
+                Utils.loadTextureFromFile(ref _moreBtns[iIndex]._imgIcon, iconInfo[i + j * iRowCount[idx]].strImgfile);
                 _moreBtns[iIndex]._imgIcon.SetNativeSize();
                 vSize = _moreBtns[iIndex]._imgIcon.rectTransform.sizeDelta;
                 _moreBtns[iIndex]._imgIcon.rectTransform.sizeDelta = new Vector2(vSize.x * fScale - 0.5f, vSize.y * fScale - 0.5f);
@@ -107,7 +105,7 @@ public class UIMoregames : UIScreen
                 // An installed game is drawn at about 29% alpha with the overlay shown; otherwise
                 // the icon is full white and the overlay is disabled. Both branches set state
                 // because the same buttons are refilled on every enable.
-                if(iconInfo[i + j * iColumn[idx]].nExist == MoreManager.MOBI_EXIST._exist)
+                if(iconInfo[i + j * iRowCount[idx]].nExist == MoreManager.MOBI_EXIST._exist)
                 {
                     _moreBtns[iIndex]._imgIcon.color = new Color(1.0f, 1.0f, 1.0f, 0.2941f);
                 }
@@ -116,7 +114,7 @@ public class UIMoregames : UIScreen
                     _moreBtns[iIndex]._imgIcon.color = Color.white;
                 }
 
-                if(iconInfo[i + j * iColumn[idx]].nExist == MoreManager.MOBI_EXIST._exist)
+                if(iconInfo[i + j * iRowCount[idx]].nExist == MoreManager.MOBI_EXIST._exist)
                 {
                     _moreBtns[iIndex]._imgGotIt.enabled = true;
 

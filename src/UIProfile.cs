@@ -48,15 +48,15 @@ public class UIProfile : UIScreen
         // Draws count toward the total, so they lower the win rate.
         int iTotal = PlayerInfo.Instance.win + PlayerInfo.Instance.draw + PlayerInfo.Instance.lose;
 
-        int iWinPorcent = 0;
+        int iWinPercent = 0;
         // The zero check avoids dividing by zero when no games have been played, and integer
         // division truncates: 7 wins, 1 draw and 2 losses give 70%, while 2 wins of 3 give 66%.
         if(iTotal > 0)
         {
-            iWinPorcent = PlayerInfo.Instance.win * 100 / iTotal;
+            iWinPercent = PlayerInfo.Instance.win * 100 / iTotal;
         }
 
-        _txtRecord.text = string.Format("Total {0} / Win {1} ({2}%)", iTotal, PlayerInfo.Instance.win, iWinPorcent);
+        _txtRecord.text = string.Format("Total {0} / Win {1} ({2}%)", iTotal, PlayerInfo.Instance.win, iWinPercent);
 
         _txtMultiTotal.text = string.Format("{0} Score", PlayerInfo.Instance.multiTotalScore);
         _txtMultiBest.text = string.Format("{0} Score", PlayerInfo.Instance.multiBestScore);
