@@ -20,11 +20,11 @@ public class BettingPopup : UIScreen {
 	#region Unity CallBack
 
 	void Awake() {
-		BettingButton[] arr = transform.GetComponentsInChildren<BettingButton>();
-		_btnList = new Button[arr.Length];
-		for(int i = 0; i < arr.Length; i++) {
-			arr[i].setBettingPopup(this);
-			_btnList[i] = arr[i].GetComponent<Button>();
+		BettingButton[] bettingButtons = transform.GetComponentsInChildren<BettingButton>();
+		_btnList = new Button[bettingButtons.Length];
+		for(int i = 0; i < bettingButtons.Length; i++) {
+			bettingButtons[i].setBettingPopup(this);
+			_btnList[i] = bettingButtons[i].GetComponent<Button>();
 		}
 	}
 

@@ -33,7 +33,7 @@ public class ChoicePopup : UIScreen {
 
 	#endregion
 
-	#region Vatiable
+	#region Variable
 	private CHOICE_POPUP_TYPE _popupType		= CHOICE_POPUP_TYPE.NONE;
 	[SerializeField] private Text _descriptionText = null;
 	#endregion
@@ -146,14 +146,14 @@ public class ChoicePopup : UIScreen {
 				brStage.Close();
 				fsStage.Close();
 
-				long resultStage	= 0;
+				long byteSumStage	= 0;
 				for(int i = 0; i < sourceStage.Length; ++i) {
-					resultStage += sourceStage[i];
+					byteSumStage += sourceStage[i];
 				}
 
 				// A mismatch sends the player to StageScene without touching the level or bonus
 				// state.
-				if(checkSumStage != resultStage) {
+				if(checkSumStage != byteSumStage) {
 					Debug.LogError("data invalied");
 					UIManager.Instance.changeScene("StageScene");
 					return;

@@ -15,28 +15,28 @@ public class ContinuePopup : UIScreen {
 	}
 
 	private void setContinuePopup() {
-		int basePrice	= 5;
+		int price	= 5;
 		int continueCnt = GameManager.Instance.continueCount;
 
 		// The price is 5 plus the triangular number of continues so far, truncated: counts 0, 1, 2
 		// and 3 give 5, 6, 8 and 11.
-		basePrice		+= (int)((1 + continueCnt) * (continueCnt * 0.5f));
+		price		+= (int)((1 + continueCnt) * (continueCnt * 0.5f));
 
 		_txtDescription.text	= XmlLocalization.GetValue(22);
-		_txtPrice.text			= basePrice.ToString();
+		_txtPrice.text			= price.ToString();
 	}
 
 	public void continueGame() {
 		SoundManager.PlaySound(_soundButton, 1.0f);
 
-		int basePrice	= 5;
+		int price	= 5;
 		int continueCnt = GameManager.Instance.continueCount;
 		// The price is recomputed with the same formula as the label. A short balance opens the
 		// diamond top-up offer and leaves this popup open.
-		basePrice		+= (int)((1 + continueCnt) * (continueCnt * 0.5f));
+		price		+= (int)((1 + continueCnt) * (continueCnt * 0.5f));
 
-		if(basePrice <= PlayerInfo.Instance.Diamond) {
-			PlayerInfo.Instance.Diamond -= basePrice;
+		if(price <= PlayerInfo.Instance.Diamond) {
+			PlayerInfo.Instance.Diamond -= price;
 			Game.Instance.continueGame();
 			close();
 		}

@@ -31,7 +31,7 @@ public class GameoverPopup : UIScreen {
 		_bottomWithoutNext.SetActive(GameManager.Instance.gameMode != GameManager.GameModeType.STAGE);
 
 
-		_retryBtn.interactable = (GameManager.Instance.isBonusStage == true) ? false : true;
+		_retryBtn.interactable = GameManager.Instance.isBonusStage == false;
 
 		if(GameManager.Instance.gameMode != GameManager.GameModeType.STAGE) {
 			_multiRetry.sprite = _sprRetry;

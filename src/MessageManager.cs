@@ -25,25 +25,25 @@ public class MessageManager : MonoBehaviour {
     }
 
     public void createMessageBox(int type, bool isMyMessage) {
-        GameObject MSG = null;
+        GameObject box = null;
 
         if(_disabledMessageBox.Count == 0) {
-            MSG = Instantiate(_messageBox);
-            MSG.GetComponent<MessageBox>().setManager(this);
-            MSG.GetComponent<MessageBox>().setMessage(type, isMyMessage);
-            MSG.transform.SetParent(_content.transform);
-            MSG.transform.localScale = Vector3.one;
-            _enabledMessageBox.Add(MSG);
+            box = Instantiate(_messageBox);
+            box.GetComponent<MessageBox>().setManager(this);
+            box.GetComponent<MessageBox>().setMessage(type, isMyMessage);
+            box.transform.SetParent(_content.transform);
+            box.transform.localScale = Vector3.one;
+            _enabledMessageBox.Add(box);
         }
         else {
-            MSG = _disabledMessageBox[0];
-            MSG.SetActive(true);
-            MSG.GetComponent<MessageBox>().setMessage(type, isMyMessage);
-            _disabledMessageBox.Remove(MSG);
-            _enabledMessageBox.Add(MSG);
+            box = _disabledMessageBox[0];
+            box.SetActive(true);
+            box.GetComponent<MessageBox>().setMessage(type, isMyMessage);
+            _disabledMessageBox.Remove(box);
+            _enabledMessageBox.Add(box);
         }
 
-        MSG.GetComponent<RectTransform>().localPosition = new Vector3(0f, _createdMessage * -MESSAGE_HEIGHT, 0f);
+        box.GetComponent<RectTransform>().localPosition = new Vector3(0f, _createdMessage * -MESSAGE_HEIGHT, 0f);
         _createdMessage++;
     }
 

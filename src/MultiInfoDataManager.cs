@@ -40,14 +40,14 @@ public class MultiInfoDataManager : MonoBehaviour {
 
         _myNetworkStatus.sprite     = _sprNetworkOk;
         _enemyNetworkStatus.sprite  = _sprNetworkOk;
-        StartCoroutine(checkNewworkStatus());
+        StartCoroutine(checkNetworkStatus());
     }
 
     void OnDisable() {
         StopAllCoroutines();
     }
 
-    private IEnumerator checkNewworkStatus() {
+    private IEnumerator checkNetworkStatus() {
         while(true) {
             if(GameManager.Instance.pingDelayTime >= 20 && !GameManager.Instance.isComputer) {
                 _enemyNetworkStatus.sprite = _sprNetworkBad;

@@ -42,7 +42,7 @@ IEnumerator countOn(int targetNum)
 {
     yield return new WaitForSeconds(1f);
 
-    int num = 0;
+    int shownPins = 0;
     float time = 0f;
     float percent = 0f;
 
@@ -55,12 +55,12 @@ IEnumerator countOn(int targetNum)
             percent = 1;
         }
 
-        num = (int)Mathf.Lerp(0, targetNum, percent);
+        shownPins = (int)Mathf.Lerp(0, targetNum, percent);
 
-        _numX00.text = string.Format("{0:0}", num / 100);
-        _num0X0.text = string.Format("{0:0}", (num % 100) / 10);
-        _num00X.text = string.Format("{0:0}", num % 10);
-        _goldCount.text = string.Format("{0:0}", num*2);
+        _numX00.text = string.Format("{0:0}", shownPins / 100);
+        _num0X0.text = string.Format("{0:0}", (shownPins % 100) / 10);
+        _num00X.text = string.Format("{0:0}", shownPins % 10);
+        _goldCount.text = string.Format("{0:0}", shownPins*2);
 
         if (time >= TOTAL_TIME)
         {

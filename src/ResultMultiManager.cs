@@ -86,17 +86,17 @@ void OnEnable()
     _myRewardPanel.sprite = GameManager.Instance.isWin < 0 ? _losePanel : _winPanel;
     _enemyRewardPanel.sprite = GameManager.Instance.isWin > 0 ? _losePanel : _winPanel;
 
-    _myArrow.enabled = GameManager.Instance.isWin >= 0 ? true : false;
-    _enemyArrow.enabled = GameManager.Instance.isWin <= 0 ? true : false;
+    _myArrow.enabled = GameManager.Instance.isWin >= 0;
+    _enemyArrow.enabled = GameManager.Instance.isWin <= 0;
 
     // 보상 금액
     if (GameManager.Instance.isWin > 0)
     {
-        PlayerInfo.Instance.Gold += (long)GameManager.Instance.bettingPrice * 2L;
+        PlayerInfo.Instance.Gold += GameManager.Instance.bettingPrice * 2L;
     }
     else if(GameManager.Instance.isWin == 0)
     {
-        PlayerInfo.Instance.Gold += (long)GameManager.Instance.bettingPrice;
+        PlayerInfo.Instance.Gold += GameManager.Instance.bettingPrice;
     }
 
     _myReward.text = "0";

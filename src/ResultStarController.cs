@@ -37,7 +37,6 @@ public class ResultStarController : MonoBehaviour
         {
             _bg.enabled = false;
         }
-        Vector3 scale = BIG;
         float percent = 0;
         _time = 0;
         while (true)
@@ -45,8 +44,7 @@ public class ResultStarController : MonoBehaviour
             _time += Time.deltaTime;
             percent = _time / ACTION_TIME;
             if (percent > 1) { percent = 1; }
-            scale = Vector3.Lerp(BIG, Vector3.one, percent);
-            _image.rectTransform.localScale = scale;
+            _image.rectTransform.localScale = Vector3.Lerp(BIG, Vector3.one, percent);
             if (_time >= ACTION_TIME) { break; }
             yield return null;
         }

@@ -55,11 +55,11 @@ public class ShopButton : MonoBehaviour {
 		// empty result falls back to the text BUY.
 		if(_payType == Def.PAY_TYPE.INAPP) {
 			_payIcon.enabled = false;
-			string inappPrce	= GameManager.Instance.getInappPrice(_price);
-			if(string.IsNullOrEmpty(inappPrce)) {
-				inappPrce = "BUY";
+			string inappPrice	= GameManager.Instance.getInappPrice(_price);
+			if(string.IsNullOrEmpty(inappPrice)) {
+				inappPrice = "BUY";
 			}
-			_txtPrice.text = inappPrce;
+			_txtPrice.text = inappPrice;
 		}
 		else{
 			_payIcon.enabled	= true;
